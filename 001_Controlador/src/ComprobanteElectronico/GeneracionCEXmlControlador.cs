@@ -170,8 +170,8 @@ namespace Controlador.ComprobanteElectronico
                          hijoImpuesto = r.gen_catalogo_sri.codigo,
                      } into grupo
                      select (
-                        grupo.Key.padreImpuesto,
-                        grupo.Key.hijoImpuesto,
+                        codigo: grupo.Key.padreImpuesto,
+                        codigoPorcentaje: grupo.Key.hijoImpuesto,
                         grupo.Sum(s => s.inv_detalle_transaccion.precio_total_neto),
                         grupo.Sum(s => s.valor_total_impuesto_o_recargo)
                      )).ToList().OrderBy(a => a.codigo).ThenBy(a => a.codigoPorcentaje).ToList();
