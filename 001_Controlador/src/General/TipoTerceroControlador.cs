@@ -27,9 +27,9 @@ namespace Controlador.General
             {
                 if (genTipoTercero != null)
                 {
-                    // A new link is added only when its id is 0; other entities are saved through
+                    // A new link is added only when its key is 0; other entities are saved through
                     // the tracked context.
-                    if (genTipoTercero.id_tipo_tercero.Equals(0))
+                    if (genTipoTercero.id_tipo_tercero_tercero.Equals(0))
                     {
                         e.gen_tipo_tercero.Add(genTipoTercero);
                     }
