@@ -46,7 +46,7 @@ namespace Controlador.General
         {
             // A null parent returns the root payment methods; otherwise it returns the children of
             // that parent.
-            return dbContext.gen_forma_pago.Where(a => !a.borrado && (idPadre == null ? a.id_forma_pago_padre == null : a.id_forma_pago_padre.Value.Equals(idPadre))).ToList();
+            return dbContext.gen_forma_pago.Where(a => !a.borrado && (idPadre == null ? a.id_forma_pago_padre == null : a.id_forma_pago_padre.Value == idPadre)).ToList();
         }
 
         public List<gen_forma_pago> listarTodo()
