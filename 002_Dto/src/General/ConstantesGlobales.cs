@@ -9,7 +9,7 @@ namespace Dto.General
     /// </summary>
     public class ConstantesGlobales
     {
-        public static bool SINCRONIZADO_CON_SW_SIBACF { get; set; } = false;
+        public static bool SINCRONIZADO_CON_SW_SELBEZA { get; set; } = false;
         public static string RUC_EMPRESA { get; set; } = string.Empty;
         /// <summary>
         /// Starts in demo mode with zero trial days and no document limit until real licence data

@@ -3,6 +3,7 @@ using Dto.General;
 using gLabel.Etiqueta;
 using Modelo;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
@@ -12,6 +13,403 @@ namespace Vista.General
 {
     public partial class FrmEmpresa : Form
     {
+        /// <summary>
+        /// False when the form is the start-up dialog: choosing a company in the list closes it
+        /// with DialogResult.OK and ID_SELECICONADO instead of opening the company for editing.
+        /// </summary>
+        public bool editable { get; set; } = true;
+        /// <summary>
+        /// A company id set before the form is shown opens that company for editing at once.
+        /// </summary>
+        public int ID { get; set; }
+        public string ID_SELECICONADO { get; set; }
+        /// <summary>
+        /// Tab page whose labels txt_Leave searches; -1 means the selected tab.
+        /// </summary>
+        private int idTabPage = -1;
+
+        public FrmEmpresa()
+        {
+            InitializeComponent();
+        }
+
+        private void FrmEmpresa_Load(object sender, EventArgs e)
+        {
+            // The catalog groups are the nemonicos kept in the labels' Tag, plus the mail servers.
+            CatalogoControlador cc = new CatalogoControlador();
+            listaCatalogoGeneral = cc.listarPorListaCodigosGrupo(tcEdicion.TabPages.Cast<TabPage>().SelectMany(a => a.Controls.OfType<Label>()).Where(a => a.Tag != null).Select(a => a.Tag.ToString()).Concat(new[] { "SRVEMAIL" }).ToList());
+            btnEditar.Text = editable ? "Editar" : "Seleccionar";
+            listar();
+            if (!ID.Equals(0))
+            {
+                editar(ID);
+            }
+        }
+
+        private void listar()
+        {
+            EmpresaControlador ec = new EmpresaControlador();
+            dgvListaEmpresas.DataSource = ec.listarTodo().Select(a => new { ID = a.id_empresa, IDENTIFICACIÓN = a.numero_identificacion, NOMBRE_COMERCIAL = a.nombre_comercial, RAZÓN_SOCIAL = a.razon_social }).ToList();
+        }
+
+        private void btnEditar_Click(object sender, EventArgs e)
+        {
+            if (dgvListaEmpresas.CurrentRow != null)
+            {
+                ID_SELECICONADO = dgvListaEmpresas.CurrentRow.Cells["ID"].Value.ToString();
+                if (editable)
+                {
+                    editar(Convert.ToInt32(ID_SELECICONADO));
+                }
+                else
+                {
+                    DialogResult = DialogResult.OK;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills the tabs from the saved company. btnGrabarGeneral.Tag keeps its id for btnGrabar_Click.
+        /// </summary>
+        private void editar(int id)
+        {
+            EmpresaControlador ec = new EmpresaControlador();
+            gen_empresa empresa = ec.obtenerPorId(id);
+            if (empresa == null)
+            {
+                return;
+            }
+            pnlLst.Visible = false;
+            tcEdicion.Visible = true;
+            btnGrabarGeneral.Tag = empresa.id_empresa.ToString();
+
+            Button[] botones = { btnTipoIdentificacion, btnTipoPersoneria, btnTipoContribuyente, btnMoneda, btnAmbiente, btnTipoEmision, btnVersionComprobante, btnTipoFirma, btnRegimenEmpresarial };
+            int[] ids = { empresa.id_tipo_identificacion, empresa.id_tipo_personeria, empresa.id_tipo_contribuyente, empresa.id_moneda, empresa.id_ambiente_comprobante_electronico, empresa.id_tipo_emision_comprobante_electronico, empresa.id_version_comprobante_electronico, empresa.id_tipo_firma };
+            for (int i = 0; i < botones.Length; i++)
+            {
+                // The régimen is saved only by its name (leyenda_regimen), so it is found by name.
+                gen_catalogo_general row = i < ids.Length ? listaCatalogoGeneral.FirstOrDefault(a => a.id_catalogo_general.Equals(ids[i])) : listaCatalogoGeneral.FirstOrDefault(a => a.gen_catalogo_general_padre_up.nemonico.Equals(lblRegimenEmpresarial.Tag.ToString()) && a.nombre.Equals(empresa.leyenda_regimen));
+                botones[i].Tag = row;
+                botones[i].Text = row == null ? string.Empty : row.nombre;
+            }
+            btnCiudad.Tag = empresa.gen_division_geografica;
+            btnProvincia.Tag = empresa.gen_division_geografica?.gen_division_geografica_padre;
+            btnPais.Tag = empresa.gen_division_geografica?.gen_division_geografica_padre?.gen_division_geografica_padre;
+            foreach (Button btn in new[] { btnPais, btnProvincia, btnCiudad })
+            {
+                btn.Text = btn.Tag == null ? string.Empty : ((gen_division_geografica)btn.Tag).nombre;
+            }
+
+            txtNumeroIdentificacion.Text = empresa.numero_identificacion;
+            txtNombreComercial.Text = empresa.nombre_comercial;
+            txtRazonSocial.Text = empresa.razon_social;
+            txtCallePrincipal.Text = empresa.calle_principal;
+            txtNumeroLote.Text = empresa.numero_lote;
+            txtCalleSecundaria.Text = empresa.calle_secundaria;
+            txtNumeroTelefono.Text = empresa.telefono;
+            txtNumeroTelefonoAlterno.Text = empresa.telefono_alterno;
+            txtNumeroCelular.Text = empresa.telefono_movil;
+            txtNumeroCelularAlterno.Text = empresa.telefono_movil_alterno;
+            txtCorreoElectronico.Text = empresa.email;
+            txtCorreoElectronicoAlterno.Text = empresa.email_alterno;
+            txtPaginaWeb.Text = empresa.pagina_web;
+            if (!string.IsNullOrEmpty(empresa.ruta_logotipo) && System.IO.File.Exists(empresa.ruta_logotipo))
+            {
+                btnLogotipo.Text = System.IO.Path.GetFileName(empresa.ruta_logotipo);
+                pbLogo.Tag = empresa.ruta_logotipo;
+                pbLogo.Image = Image.FromFile(empresa.ruta_logotipo);
+            }
+            chkbObligadoContabilidad.Checked = empresa.es_obligado_contabilidad;
+            chkbAgenteRetencion.Checked = empresa.es_agente_retencion;
+            txtResolucionAgenteRetencion.Text = empresa.resolucion_agente_retencion;
+            txtResolucionContribuyenteEspecial.Text = empresa.resolucion_contribuyente_especial;
+            txtContraseñaFirma.Text = empresa.contrasenia_certificado_electronico;
+            // btnGrabar_Click saves these folders from the button Text, so a company without them
+            // gets the default folders btnNuevo_Click gives, not the prompt.
+            btnRutaAlmacenamientoFirma.Text = string.IsNullOrEmpty(empresa.ruta_certificado_electronico) ? Conexion.RUTA_APLICACION + @"resources\vouchers\certificate" : empresa.ruta_certificado_electronico;
+            btnRutaAlmacenamientoFirma.Tag = btnRutaAlmacenamientoFirma.Text;
+            btnRutaAlmacenamientoComprobantes.Text = string.IsNullOrEmpty(empresa.ruta_comprobante_electronico) ? Conexion.RUTA_APLICACION + @"resources\vouchers\authorized" : empresa.ruta_comprobante_electronico;
+            btnRutaAlmacenamientoComprobantes.Tag = btnRutaAlmacenamientoComprobantes.Text;
+            btnRutaFirma.Text = empresa.nombre_certificado_electronico;
+            btnRutaFirma.Tag = string.IsNullOrEmpty(empresa.nombre_certificado_electronico) ? null : empresa.ruta_certificado_electronico + @"\" + empresa.nombre_certificado_electronico;
+            inicializar(0, tcEdicion.TabPages.Count);
+        }
+
+        /// <summary>
+        /// Clears the tabs and shows the list again, so the next new company starts from the prompts.
+        /// </summary>
+        private void btnVolver_Click(object sender, EventArgs e)
+        {
+            foreach (TabPage tp in tcEdicion.TabPages)
+            {
+                foreach (Control control in tp.Controls)
+                {
+                    if (control is TextBox || (control is Button && tp.Controls.ContainsKey(control.Name.Replace("btn", "lbl"))))
+                    {
+                        control.Text = string.Empty;
+                        control.Tag = control is Button ? null : control.Tag;
+                    }
+                }
+            }
+            chkbObligadoContabilidad.Checked = chkbAgenteRetencion.Checked = false;
+            pbLogo.Image = null;
+            pbLogo.Tag = null;
+            btnGrabarGeneral.Tag = null;
+            tcEdicion.SelectedIndex = 0;
+            tcEdicion.Visible = false;
+            pnlLst.Visible = true;
+            listar();
+        }
+
+        /// <summary>
+        /// Runs txt_Leave over the fields of the tab pages desde..hasta-1, so each empty field shows
+        /// its label text as a Silver prompt and each filled one shows its label. Empty selector
+        /// buttons get the prompt here, as txt_Leave leaves empty buttons alone.
+        /// </summary>
+        private void inicializar(int desde, int hasta)
+        {
+            for (idTabPage = desde; idTabPage < hasta; idTabPage++)
+            {
+                foreach (Control control in tcEdicion.TabPages[idTabPage].Controls)
+                {
+                    Label lbl = tcEdicion.TabPages[idTabPage].Controls[control.Name.Replace("btn", "lbl")] as Label;
+                    // The password eye button has an image and no prompt of its own.
+                    if (control is Button && ((Button)control).Image == null && lbl != null && string.IsNullOrEmpty(control.Text))
+                    {
+                        control.Text = lbl.Text;
+                        control.ForeColor = Color.Silver;
+                        lbl.Visible = false;
+                    }
+                    txt_Leave(control, null);
+                }
+            }
+            idTabPage = -1;
+        }
+
+        /// <summary>
+        /// Runs after btnNuevo_Click, so the defaults it sets show as filled fields.
+        /// </summary>
+        private void inicializarEdicion(object sender, EventArgs e)
+        {
+            inicializar(0, tcEdicion.TabPages.Count);
+        }
+
+        /// <summary>
+        /// Mono raises TabPage.Enter on every focus change inside the page, which would clear the
+        /// mail fields while they are typed, so the mail tab is reset when it is selected.
+        /// </summary>
+        private void tcEdicion_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tcEdicion.SelectedTab == tpServidorCorreo)
+            {
+                tpServidorCorreo_Enter(sender, e);
+            }
+        }
+
+        private void txt_Enter(object sender, EventArgs e)
+        {
+            TextBox txt = (TextBox)sender;
+            if (txt.ForeColor.Equals(Color.Silver))
+            {
+                txt.Text = string.Empty;
+                txt.ForeColor = Color.Black;
+            }
+        }
+
+        private void btnCatalogo_Click(object sender, EventArgs e)
+        {
+            Button btn = (Button)sender;
+            añadirCatalogo(btn, tcEdicion.SelectedTab.Controls[btn.Name.Replace("btn", "lbl")].Tag.ToString());
+        }
+
+        /// <summary>
+        /// Looks the identification number up in the SRI / civil registry service and fills the
+        /// names and address it returns.
+        /// </summary>
+        private void obtenerInformacionSriRegistroCivil(string numeroIdentificacion)
+        {
+            ClienteServicioWeb.PorHttpWebRequest.InformacionSriRegistroCivilWS ws = new ClienteServicioWeb.PorHttpWebRequest.InformacionSriRegistroCivilWS();
+            Dictionary<string, string> informacion = ws.obtenerInformacionSriRegistroCivil(numeroIdentificacion);
+            if (informacion != null)
+            {
+                // The keys name the text boxes of tpGeneral, plus the accounting flag.
+                foreach (KeyValuePair<string, string> campo in informacion)
+                {
+                    TextBox txt = tpGeneral.Controls["txt" + campo.Key] as TextBox;
+                    if (txt != null && !string.IsNullOrEmpty(campo.Value))
+                    {
+                        txt.Text = campo.Value;
+                        txt_Leave(txt, null);
+                    }
+                }
+                if (informacion.ContainsKey("ObligadoContabilidad"))
+                {
+                    chkbObligadoContabilidad.Checked = informacion["ObligadoContabilidad"].Equals("SI");
+                }
+            }
+        }
+
+        private void btnContraseñaCorreo_Click(object sender, EventArgs e)
+        {
+            bool ofuscado = "OFUSCADO".Equals(btnContraseñaCorreo.Tag);
+            txtContraseñaCorreo.PasswordChar = ofuscado ? '\0' : '*';
+            btnContraseñaCorreo.Image = ofuscado ? Properties.Resources.ojo16X16 : Properties.Resources.ojoDesactivado16X16;
+            btnContraseñaCorreo.Tag = ofuscado ? null : "OFUSCADO";
+        }
+
+        /// <summary>
+        /// Adds a mail account to the saved company; the company must be saved first.
+        /// </summary>
+        private void btnAgregarClienteCorreo_Click(object sender, EventArgs e)
+        {
+            if (btnGrabarGeneral.Tag == null)
+            {
+                MessageBox.Show(null, "Grabe primero la empresa", "Información", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                return;
+            }
+            foreach (TextBox txt in new[] { txtRemitente, txtContraseñaCorreo, txtServidorCorreo, txtPuerto })
+            {
+                if (string.IsNullOrEmpty(txt.Text) || txt.ForeColor.Equals(Color.Silver))
+                {
+                    MessageBox.Show(null, tpServidorCorreo.Controls[txt.Name.Replace("txt", "lbl")].Text, "Información", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    txt.Select();
+                    return;
+                }
+            }
+            ClienteCorreoControlador ccc = new ClienteCorreoControlador();
+            ccc.genClenteEmail = new gen_cliente_email()
+            {
+                fecha_crea = DateTime.Now,
+                fecha_actualiza = DateTime.Now,
+                id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()),
+                email = txtRemitente.Text,
+                usuario = txtRemitente.Text,
+                contrasenia = txtContraseñaCorreo.Text,
+                servidor_email = txtServidorCorreo.Text,
+                puerto = txtPuerto.Text,
+                nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text,
+                mensaje_defecto = string.Empty
+            };
+            if (ccc.persistir())
+            {
+                tpServidorCorreo_Enter(sender, e);
+            }
+            else
+            {
+                MessageBox.Show(null, ccc.mensaje, "Información", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+        }
+
+        List<gen_catalogo_general> listaCatalogoGeneral;
+
+        /// <summary>
+        /// Starts a new company record. Each selector button's Text shows the catalog entry's
+        /// nombre, and its Tag holds the entry itself. An entry is found by the parent catalog
+        /// nemonico stored in the matching label's Tag plus a fixed child nemonico. Every label Tag
+        /// must be set and every default must exist in listaCatalogoGeneral, otherwise ToString or
+        /// .nombre throws a NullReferenceException.
+        /// </summary>
+        private void btnNuevo_Click(object sender, EventArgs e)
+        {
+            // The record list is hidden and the editing tabs are shown in its place.
+            this.pnlLst.Visible = false;
+            this.tcEdicion.Visible = true;
+            /*CONFIGURACIÓN GENERAL - RIGHT*/
+            this.btnGrabarGeneral.Tag = null;
+            /*CONFIGURACIÓN GENERAL - LEFT*/
+            this.btnTipoIdentificacion.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoIdentificacion.Tag.ToString()) && a.nemonico.Equals("RUC")).FirstOrDefault().nombre;
+            this.btnTipoIdentificacion.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoIdentificacion.Tag.ToString()) && a.nemonico.Equals("RUC")).FirstOrDefault();
+
+            this.btnTipoPersoneria.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoPersoneria.Tag.ToString()) && a.nemonico.Equals("NAT")).FirstOrDefault().nombre;
+            this.btnTipoPersoneria.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoPersoneria.Tag.ToString()) && a.nemonico.Equals("NAT")).FirstOrDefault();
+
+            this.btnTipoContribuyente.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoContribuyente.Tag.ToString()) && a.nemonico.Equals("NOR")).FirstOrDefault().nombre;
+            this.btnTipoContribuyente.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoContribuyente.Tag.ToString()) && a.nemonico.Equals("NOR")).FirstOrDefault();
+
+            this.btnRegimenEmpresarial.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblRegimenEmpresarial.Tag.ToString()) && a.nemonico.Equals("REGGEN")).FirstOrDefault().nombre;
+            this.btnRegimenEmpresarial.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblRegimenEmpresarial.Tag.ToString()) && a.nemonico.Equals("REGGEN")).FirstOrDefault();
+
+            this.btnMoneda.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblMoneda.Tag.ToString()) && a.nemonico.Equals("USD")).FirstOrDefault().nombre;
+            this.btnMoneda.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblMoneda.Tag.ToString()) && a.nemonico.Equals("USD")).FirstOrDefault();
+
+            /*SISTEMA DE FACTURACIÓN ELECTRÓNICA*/
+            this.btnAmbiente.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblAmbiente.Tag.ToString()) && a.nemonico.Equals("PRO")).FirstOrDefault().nombre;
+            this.btnAmbiente.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblAmbiente.Tag.ToString()) && a.nemonico.Equals("PRO")).FirstOrDefault();
+
+            this.btnVersionComprobante.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblVersionComprobante.Tag.ToString()) && a.nemonico.Equals("VSCE1.1.0")).FirstOrDefault().nombre;
+            this.btnVersionComprobante.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblVersionComprobante.Tag.ToString()) && a.nemonico.Equals("VSCE1.1.0")).FirstOrDefault();
+
+            // "NOR" is also the default for contribuyente, but the lookup is filtered by a
+            // different parent catalog, so this resolves to a separate entry.
+            this.btnTipoEmision.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoEmision.Tag.ToString()) && a.nemonico.Equals("NOR")).FirstOrDefault().nombre;
+            this.btnTipoEmision.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoEmision.Tag.ToString()) && a.nemonico.Equals("NOR")).FirstOrDefault();
+
+            this.btnTipoFirma.Text = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoFirma.Tag.ToString()) && a.nemonico.Equals("PFX")).FirstOrDefault().nombre;
+            this.btnTipoFirma.Tag = listaCatalogoGeneral.Where(a => a.gen_catalogo_general_padre_up.nemonico.Equals(this.lblTipoFirma.Tag.ToString()) && a.nemonico.Equals("PFX")).FirstOrDefault();
+
+            // The subfolder is appended with no separator, so RUTA_APLICACION must end in a
+            // backslash. For example, "C:\App\" gives "C:\App\resources\vouchers\certificate".
+            // Text shows the path and Tag holds the value that is read back.
+            this.btnRutaAlmacenamientoFirma.Text = Conexion.RUTA_APLICACION + @"resources\vouchers\certificate";
+            this.btnRutaAlmacenamientoFirma.Tag = Conexion.RUTA_APLICACION + @"resources\vouchers\certificate";
+            this.btnRutaAlmacenamientoComprobantes.Text = Conexion.RUTA_APLICACION + @"resources\vouchers\authorized";
+            this.btnRutaAlmacenamientoComprobantes.Tag = Conexion.RUTA_APLICACION + @"resources\vouchers\authorized";
+        }
+
+        /// <summary>
+        /// Shared by both storage-folder buttons; the sender identifies which one to update. If the
+        /// dialog is cancelled, the button's existing path, Tag and color are left unchanged.
+        /// </summary>
+        private void btnRutaAlmacenamiento_Click(object sender, EventArgs e)
+        {
+            Button button = (Button)sender;
+            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            // Passing this makes the form the dialog's owner, so the dialog stays modal to it.
+            if (folderBrowserDialog.ShowDialog(this).Equals(DialogResult.OK))
+            {
+                button.Text = folderBrowserDialog.SelectedPath;
+                button.Tag = folderBrowserDialog.SelectedPath;
+                button.ForeColor = System.Drawing.Color.Black;
+            }
+        }
+
+        #region Windows Form Designer generated code
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        #endregion
+
+        private Panel pnlLst;
+        private TabControl tcEdicion;
+        private Label lblAmbiente;
+        private Button btnAmbiente;
+        private Label lblMoneda;
+        private Button btnMoneda;
+        private System.ComponentModel.IContainer components;
+        private Label lblTipoIdentificacion;
+        private Button btnTipoIdentificacion;
+        private Button btnGrabarGeneral;
+        private Label lblTipoPersoneria;
+        private Button btnTipoPersoneria;
+        private Label lblRegimenEmpresarial;
+        private Button btnRegimenEmpresarial;
+        private Label lblTipoFirma;
+        private Button btnTipoFirma;
+        private Label lblVersionComprobante;
+        private Button btnVersionComprobante;
+        private Label lblTipoEmision;
+        private Button btnTipoEmision;
+        private Label lblTipoContribuyente;
+        private Button btnTipoContribuyente;
+
+        private Button btnRutaAlmacenamientoComprobantes;
+        private Button btnRutaAlmacenamientoFirma;
+
         private void txt_Leave(object sender, EventArgs e)
         {
             if (sender is TextBox)
