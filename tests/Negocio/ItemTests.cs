@@ -70,5 +70,48 @@ namespace Tests.Negocio
             Assert.Contains(plantilla, a => a.id_tipo_precio == pvp.id_catalogo_negocio && a.ID == 0 && a.PRECIO_UNITARIO == 0 && a.TIPO_PRECIO == pvp.nombre);
             Assert.Empty(listar.listarPorIdItemPorIdTipoPrecio(0, pvp.id_catalogo_negocio));
         }
+
+        [Fact]
+        public void item_imagen_y_precio_borrados_no_se_leen()
+        {
+            string codigo = "BO" + Datos.unico();
+            var item = Datos.crearItem(codigo, "ITEM BORRADO " + codigo);
+            var imagen = new ItemImagenControlador();
+            imagen.invItemImagen = new inv_item_imagen { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_item = item.id_item, ruta = "borrada.png", borrado = true };
+            Assert.True(imagen.persistir(), imagen.mensaje);
+            Assert.Null(new ItemImagenControlador().obtenerPorId(imagen.invItemImagen.id_item_imagen));
+            Assert.Empty(new ItemImagenControlador().listarPorIdItem(item.id_item));
+
+            var precio = new ItemTipoPrecioControlador();
+            precio.invItemTipoPrecio = new inv_item_tipo_precio { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_item = item.id_item, id_tipo_precio = Datos.catalogoNegocio("TIPPRC", "PVP").id_catalogo_negocio, precio_unitario = 1m, borrado = true };
+            Assert.True(precio.persistir(), precio.mensaje);
+            Assert.Null(new ItemTipoPrecioControlador().obtenerPorId((int)precio.invItemTipoPrecio.id_item_tipo_precio));
+            Assert.Empty(new ItemTipoPrecioControlador().listarPorIdItemPorIdTipoPrecio(item.id_item, 0));
+
+            var controlador = new ItemControlador();
+            controlador.obtenerPorId(item.id_item).borrado = true;
+            Assert.True(controlador.persistir(), controlador.mensaje);
+            Assert.Null(new ItemControlador().obtenerPorId(item.id_item));
+            Assert.Empty(new ItemControlador().listarPorIdEmpresaPorFiltro(Datos.ID_EMPRESA, codigo));
+            // A deleted item frees its code.
+            Assert.False(new ItemControlador().verificarPorCodigoPorIdEmpresaPorCodigo(Datos.ID_EMPRESA, codigo));
+        }
+
+        [Fact]
+        public void guardar_con_referencias_inexistentes_informa_el_error()
+        {
+            var item = new ItemControlador();
+            item.invItem = new inv_item { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_empresa = Datos.ID_EMPRESA, id_marca = -1, id_medida_ingreso = -1, id_medida_egreso = -1, id_tipo_inventario = -1, id_tipo_producto = -1, codigo = "MAL" };
+            Assert.False(item.persistir());
+            Assert.False(string.IsNullOrEmpty(item.mensaje));
+            var imagen = new ItemImagenControlador();
+            imagen.invItemImagen = new inv_item_imagen { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_item = -1 };
+            Assert.False(imagen.persistir());
+            Assert.False(string.IsNullOrEmpty(imagen.mensaje));
+            var precio = new ItemTipoPrecioControlador();
+            precio.invItemTipoPrecio = new inv_item_tipo_precio { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_item = -1, id_tipo_precio = -1 };
+            Assert.False(precio.persistir());
+            Assert.False(string.IsNullOrEmpty(precio.mensaje));
+        }
     }
 }

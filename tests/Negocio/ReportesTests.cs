@@ -66,7 +66,11 @@ namespace Tests.Negocio
         [Fact]
         public void formas_de_pago_del_comprobante()
         {
-            var factura = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas(), "CRR", ("TCR", 8m), ("CRE", 20m));
+            var factura = Datos.transaccion("200", DateTime.Today, cliente, dosLineas(), "CRR", ("TCR", 8m), ("CRE", 20m), ("EFE", 99m));
+            // A deleted payment is left out; credit and cash-like methods are listed by their SRI name, each with its term.
+            factura.gen_detalle_pago.Single(a => a.valor_pago == 99m).borrado = true;
+            var controlador = new TransaccionControlador { invTransaccion = factura };
+            Assert.True(controlador.persistir(), controlador.mensaje);
             DataTable tabla = new ReportesControlador().listarFormasPagoCePorIdTransaccion(factura.id_transaccion);
             Assert.Equal(new[] { "SIN UTILIZACIÓN DEL SISTEMA FINANCIERO|20|30", "TARJETA DE CRÉDITO|8|0" },
                 tabla.Rows.Cast<DataRow>().Select(a => a["FORMAPAGO"] + "|" + Convert.ToDecimal(a["VALOR"]).ToString("0.##") + "|" + a["PLAZO"]));
@@ -91,9 +95,57 @@ namespace Tests.Negocio
             Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas());
             Assert.Equal(antes + 28m, total());
             DataRow fila = new ReportesControlador().listarResumenVentas(desde, hasta).Rows.Cast<DataRow>().Single(a => Convert.ToInt32(a["ANIO"]) == desde.Year);
+            // The Spanish server's month name, as DATENAME gives it: "Enero" … "Diciembre".
             string mes = new System.Globalization.CultureInfo("es-ES").DateTimeFormat.GetMonthName(desde.Month);
-            Assert.Equal(mes, (string)fila["MES"], ignoreCase: true);
-            Assert.Equal(mes + " - " + desde.Year, (string)fila["PERIODO"], ignoreCase: true);
+            mes = char.ToUpper(mes[0]) + mes.Substring(1);
+            Assert.Equal(new object[] { mes, mes + " - " + desde.Year }, new[] { fila["MES"], fila["PERIODO"] });
+            // The same month of the five years before comes too; open documents don't count.
+            decimal anterior() => new ReportesControlador().listarResumenVentas(desde, hasta).Rows.Cast<DataRow>().Where(a => Convert.ToInt32(a["ANIO"]) == desde.Year - 5).Sum(a => Convert.ToDecimal(a["VALORTOTAL"]));
+            decimal antesAnterior = anterior();
+            Datos.crearTransaccion("200", desde.AddYears(-5), cliente, dosLineas());
+            Datos.crearTransaccion("200", desde.AddYears(-5), cliente, dosLineas(), "ABI");
+            Assert.Equal(antesAnterior + 28m, anterior());
+        }
+        [Fact]
+        public void comprobante_sin_autorizacion_vacio_y_lineas_borradas_fuera()
+        {
+            var factura = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas());
+            // Not yet sent: the viewer gets an empty table with the report's columns, not an error.
+            DataTable vacia = new ReportesControlador().comprobanteElectronico(factura.id_transaccion);
+            Assert.Equal(0, vacia.Rows.Count);
+            Assert.Contains("VALORTOTAL", vacia.Columns.Cast<DataColumn>().Select(a => a.ColumnName));
+
+            autorizar(factura, Datos.unico(9) + new string('2', 40), "AUT" + Datos.unico());
+            var controlador = new TransaccionControlador();
+            controlador.obtenerPorId(factura.id_transaccion).inv_detalle_transaccion.OrderBy(a => a.id_detalle_transaccion).First().borrado = true;
+            Assert.True(controlador.persistir(), controlador.mensaje);
+            DataRow fila = new ReportesControlador().comprobanteElectronico(factura.id_transaccion).Rows.Cast<DataRow>().Single();
+            Assert.StartsWith("AUT", (string)fila["NUMEROAUTORIZACION"]);
+            Assert.Equal(new[] { 5m, 0m, 5m, 0m, 5m }, new[] { "SUBTOTAL", "SUBTOTAL12", "SUBTOTAL0", "IVA", "VALORTOTAL" }.Select(a => Convert.ToDecimal(fila[a])));
+        }
+
+        [Fact]
+        public void ventas_anuladas_abiertas_y_notas_de_credito()
+        {
+            var anulada = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas(), "ANU");
+            var abierta = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas(), "ABI");
+            var nota = Datos.transaccion("202", DateTime.Today, cliente, dosLineas());
+            nota.codigo_establecimiento_relacionado_sri = "001";
+            nota.codigo_punto_emision_relacionado_sri = "002";
+            nota.secuencia_relacionada_sri = "000000123";
+            var controlador = new TransaccionControlador { invTransaccion = nota };
+            Assert.True(controlador.persistir(), controlador.mensaje);
+
+            var filas = new ReportesControlador().listarVentas(desde, hasta).Rows.Cast<DataRow>().ToList();
+            Assert.DoesNotContain(filas, a => ((string)a["NUMERODOCUMENTO"]).StartsWith(abierta.numero_transaccion));
+            // Annulled: listed with zero amounts and the type and state before the customer.
+            DataRow filaAnulada = filas.Single(a => a["NUMERODOCUMENTO"].Equals(anulada.numero_transaccion));
+            Assert.Equal("FACTURA ANULADO - " + anulada.numero_identificacion, filaAnulada["NUMEROIDENTIFICACIONTERCERO"]);
+            Assert.Equal(0m, Convert.ToDecimal(filaAnulada["VALORTOTAL"]));
+            // A '+' document subtracts and shows the document it refers to.
+            DataRow filaNota = filas.Single(a => a["NUMERODOCUMENTO"].Equals(nota.numero_transaccion + nota.secuencia_sri));
+            Assert.Equal("001-002-000000123", filaNota["NUMERODOCUMENTOFISICO"]);
+            Assert.Equal(new[] { -25m, -25m, -28m }, new[] { "VALORBRUTO", "VALORNETO", "VALORTOTAL" }.Select(a => Convert.ToDecimal(filaNota[a])));
         }
     }
 }

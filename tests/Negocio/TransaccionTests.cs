@@ -72,29 +72,108 @@ namespace Tests.Negocio
         [Fact]
         public void cuenta_de_comprobantes_electronicos()
         {
-            ConstantesGlobales.PLAN_PAGO = "MENSUAL";
             ConstantesGlobales.FECHA_PAGO = DateTime.Now.AddDays(1);
-            long antes = new TransaccionControlador().contarTransaccionesELectronicas();
+            Func<string, long> contar = plan => { ConstantesGlobales.PLAN_PAGO = plan; return new TransaccionControlador().contarTransaccionesELectronicas(); };
+            long mensual = contar("MENSUAL"), anual = contar("ANUAL");
             Datos.crearTransaccion("200", DateTime.Now, cliente, dosLineas());
-            Assert.Equal(antes + 1, new TransaccionControlador().contarTransaccionesELectronicas());
+            Datos.crearTransaccion("111", DateTime.Now, cliente, dosLineas());
+            // Only the four electronic types count, within a month (or, for any other plan, a year) back from the payment date.
+            Datos.crearTransaccion("201", DateTime.Now, cliente, dosLineas());
+            Datos.crearTransaccion("202", DateTime.Now.AddMonths(-2), cliente, dosLineas());
+            Assert.Equal(anual + 3, contar("ANUAL"));
+            Assert.Equal(mensual + 2, contar("MENSUAL"));
         }
 
         [Fact]
         public void mensajes_de_error_del_comprobante()
         {
             var factura = Datos.crearTransaccion("200", DateTime.Now, cliente, dosLineas());
+            Autorizar(factura, "DEV", "ERROR UNO", "ERROR DOS");
+            var mensajes = new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(factura.id_tipo_transaccion, (int)factura.id_transaccion);
+            Assert.Equal(new[] { "ERROR DOS", "ERROR UNO" }, mensajes.Select(a => a.mensaje).OrderBy(a => a));
+            // The type and the reference must both match.
+            var otra = Datos.crearTransaccion("202", DateTime.Now, cliente, dosLineas());
+            Autorizar(otra, "DEV", "ERROR NOTA");
+            Assert.Empty(new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(otra.id_tipo_transaccion, (int)factura.id_transaccion));
+            Assert.Single(new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(otra.id_tipo_transaccion, (int)otra.id_transaccion));
+        }
+
+        [Fact]
+        public void guardar_con_error_informa_y_el_masivo_no_guarda_ninguna()
+        {
+            var mala = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
+            mala.id_estado = -1;
+            var controlador = new TransaccionControlador { invTransaccion = mala };
+            Assert.False(controlador.persistir());
+            Assert.False(string.IsNullOrEmpty(controlador.mensaje));
+
+            var buena = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
+            buena.numero_transaccion = "MASIVO-" + Datos.unico();
+            var masivo = new TransaccionControlador();
+            var malaMasiva = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
+            malaMasiva.id_tipo_transaccion = -1;
+            Assert.False(masivo.persistirMasivamente(new List<inv_transaccion> { buena, malaMasiva }));
+            Assert.False(string.IsNullOrEmpty(masivo.mensaje));
+            Assert.Equal(0, new TransaccionControlador().listarPorCodigoTransaccionPorRangoFechasPorFiltro("200", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), buena.numero_transaccion).Rows.Count);
+        }
+
+        [Fact]
+        public void listado_filtra_tipo_fechas_borrados_y_texto()
+        {
+            string nombre = "Comercial O'Brien " + Datos.unico(6);
+            var otroCliente = Datos.crearCliente(nombre);
+            var cerrada = Datos.crearTransaccion("200", DateTime.Today.AddHours(9), otroCliente, dosLineas());
+            var abierta = Datos.crearTransaccion("200", DateTime.Today.AddHours(9), otroCliente, dosLineas(), "ABI");
+            var borrada = Datos.transaccion("200", DateTime.Today.AddHours(9), otroCliente, dosLineas());
+            borrada.borrado = true;
+            var controlador = new TransaccionControlador { invTransaccion = borrada };
+            Assert.True(controlador.persistir(), controlador.mensaje);
+            var antigua = Datos.crearTransaccion("200", DateTime.Today.AddDays(-10), otroCliente, dosLineas());
+            var notaCredito = Datos.crearTransaccion("202", DateTime.Today.AddHours(9), otroCliente, dosLineas());
+            Autorizar(cerrada, "AUT");
+
+            Func<string, DateTime, string, DataRow[]> listar = (codigo, desde, filtro) => new TransaccionControlador().listarPorCodigoTransaccionPorRangoFechasPorFiltro(codigo, desde, DateTime.Today.AddDays(1), filtro).Rows.Cast<DataRow>().ToArray();
+            // The name's quote stays inside the literal, and LIKE ignores case.
+            var filas = listar("200", DateTime.Today.AddDays(-1), nombre.ToUpper());
+            Assert.Equal(new[] { cerrada.id_transaccion, abierta.id_transaccion }, filas.Select(a => Convert.ToInt64(a["ID"])));
+            Assert.Equal(new object[] { true, "AUTORIZADO" }, new[] { filas[0]["CERRADO"], filas[0]["ESTADO COMPROBANTE"] });
+            Assert.Equal(new object[] { false, DBNull.Value }, new[] { filas[1]["CERRADO"], filas[1]["ESTADO COMPROBANTE"] });
+            Assert.Equal(3, listar("200", DateTime.Today.AddDays(-11), nombre).Length);
+            Assert.Equal(notaCredito.id_transaccion, Convert.ToInt64(listar("202", DateTime.Today.AddDays(-1), nombre).Single()["ID"]));
+            Assert.Single(listar("200", DateTime.Today.AddDays(-1), cerrada.secuencia_sri));
+            Assert.Contains(listar("200", DateTime.Today.AddDays(-1), null), a => Convert.ToInt64(a["ID"]) == cerrada.id_transaccion);
+            Assert.Empty(listar("200' OR '1'='1", DateTime.Today.AddDays(-1), null));
+        }
+
+
+        [Fact]
+        public void lineas_e_impuestos_borrados_no_se_listan()
+        {
+            var factura = Datos.crearTransaccion("200", DateTime.Now, cliente, dosLineas().Concat(new[] { new Datos.Linea { item = item, cantidad = 3, precio = 1m } }).ToArray());
+            var controlador = new TransaccionControlador();
+            var lineas = controlador.obtenerPorId(factura.id_transaccion).inv_detalle_transaccion.OrderBy(a => a.id_detalle_transaccion).ToList();
+            lineas[0].borrado = true;
+            lineas[1].inv_detalle_transaccion_impuesto.Single().borrado = true;
+            Assert.True(controlador.persistir(), controlador.mensaje);
+
+            Assert.Equal(lineas[2].id_detalle_transaccion, new DetalleTransaccionImpuestoControlador().listarPorIdTransaccion(factura.id_transaccion).Single().id_detalle_transaccion);
+            Assert.Equal(new[] { lineas[1].id_detalle_transaccion, lineas[2].id_detalle_transaccion }, new DetalleTransaccionControlador().listarTodosCamposPorIdTransaccion(factura.id_transaccion).Select(a => a.id_detalle_transaccion));
+            Assert.Empty(new DetalleTransaccionImpuestoControlador().listarPorIdTransaccion(-1));
+            Assert.Empty(new DetalleTransaccionControlador().listarTodosCamposPorIdTransaccion(-1));
+        }
+
+        void Autorizar(inv_transaccion factura, string estado, params string[] mensajes)
+        {
             var autorizacion = new AutorizacionCEControlador();
             autorizacion.ceAutorizacion = new ce_autorizacion
             {
                 fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, fecha_autorizacion = DateTime.Now, id_tipo_transaccion = factura.id_tipo_transaccion, id_referencia = (int)factura.id_transaccion,
                 id_ambiente_comprobante_electronico = Datos.catalogo("AMBCE", "PRU").id_catalogo_general, id_tipo_emision_comprobante_electronico = Datos.catalogo("TIPEMI", "NOR").id_catalogo_general,
-                id_estado_comprobante = Datos.catalogo("EST", "DEV").id_catalogo_general, clave_acceso = string.Empty, numero_autorizacion = string.Empty,
+                id_estado_comprobante = Datos.catalogo("EST", estado).id_catalogo_general, clave_acceso = string.Empty, numero_autorizacion = string.Empty,
             };
-            foreach (var texto in new[] { "ERROR UNO", "ERROR DOS" })
+            foreach (var texto in mensajes)
                 autorizacion.ceAutorizacion.ce_mensaje_error.Add(new ce_mensaje_error { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, mensaje = texto });
             Assert.True(autorizacion.persistir(), autorizacion.mensaje);
-            var mensajes = new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(factura.id_tipo_transaccion, (int)factura.id_transaccion);
-            Assert.Equal(new[] { "ERROR DOS", "ERROR UNO" }, mensajes.Select(a => a.mensaje).OrderBy(a => a));
         }
     }
 }
