@@ -168,5 +168,20 @@ namespace Tests.Negocio
             return controlador.invTransaccion;
         }
 
+        /// <summary>An authorization row (ce_autorizacion) for the transaction in the EST state given, with its error messages, through AutorizacionCEControlador.</summary>
+        public static ce_autorizacion autorizar(inv_transaccion transaccion, string estado, string claveAcceso = "", string numeroAutorizacion = "", params string[] mensajes)
+        {
+            var autorizacion = new AutorizacionCEControlador();
+            autorizacion.ceAutorizacion = new ce_autorizacion
+            {
+                fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, fecha_autorizacion = DateTime.Now, id_tipo_transaccion = transaccion.id_tipo_transaccion, id_referencia = (int)transaccion.id_transaccion,
+                id_ambiente_comprobante_electronico = catalogo("AMBCE", "PRU").id_catalogo_general, id_tipo_emision_comprobante_electronico = catalogo("TIPEMI", "NOR").id_catalogo_general,
+                id_estado_comprobante = catalogo("EST", estado).id_catalogo_general, clave_acceso = claveAcceso, numero_autorizacion = numeroAutorizacion,
+            };
+            foreach (var texto in mensajes)
+                autorizacion.ceAutorizacion.ce_mensaje_error.Add(new ce_mensaje_error { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, mensaje = texto });
+            Assert.True(autorizacion.persistir(), autorizacion.mensaje);
+            return autorizacion.ceAutorizacion;
+        }
     }
 }

@@ -29,24 +29,12 @@ namespace Tests.Negocio
 
         Datos.Linea[] dosLineas() => new[] { new Datos.Linea { item = item, cantidad = 2, precio = 10m }, new Datos.Linea { item = item, cantidad = 1, precio = 5m, iva = "IVA0" } };
 
-        static void autorizar(inv_transaccion transaccion, string claveAcceso, string numeroAutorizacion)
-        {
-            var autorizacion = new AutorizacionCEControlador();
-            autorizacion.ceAutorizacion = new ce_autorizacion
-            {
-                fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, fecha_autorizacion = DateTime.Now, id_tipo_transaccion = transaccion.id_tipo_transaccion, id_referencia = (int)transaccion.id_transaccion,
-                id_ambiente_comprobante_electronico = Datos.catalogo("AMBCE", "PRU").id_catalogo_general, id_tipo_emision_comprobante_electronico = Datos.catalogo("TIPEMI", "NOR").id_catalogo_general,
-                id_estado_comprobante = Datos.catalogo("EST", "AUT").id_catalogo_general, clave_acceso = claveAcceso, numero_autorizacion = numeroAutorizacion,
-            };
-            Assert.True(autorizacion.persistir(), autorizacion.mensaje);
-        }
-
         [Fact]
         public void comprobante_electronico_de_una_factura()
         {
             var factura = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas(), "CRR", ("EFE", 28m));
             string clave = Datos.unico(9) + new string('1', 40);
-            autorizar(factura, clave, string.Empty);
+            Datos.autorizar(factura, "AUT", clave);
             DataTable tabla = new ReportesControlador().comprobanteElectronico(factura.id_transaccion);
             Assert.Equal(2, tabla.Rows.Count);
             var empresa = new EmpresaControlador().obtenerPorId(Datos.ID_EMPRESA);
@@ -115,7 +103,7 @@ namespace Tests.Negocio
             Assert.Equal(0, vacia.Rows.Count);
             Assert.Contains("VALORTOTAL", vacia.Columns.Cast<DataColumn>().Select(a => a.ColumnName));
 
-            autorizar(factura, Datos.unico(9) + new string('2', 40), "AUT" + Datos.unico());
+            Datos.autorizar(factura, "AUT", Datos.unico(9) + new string('2', 40), "AUT" + Datos.unico());
             var controlador = new TransaccionControlador();
             controlador.obtenerPorId(factura.id_transaccion).inv_detalle_transaccion.OrderBy(a => a.id_detalle_transaccion).First().borrado = true;
             Assert.True(controlador.persistir(), controlador.mensaje);

@@ -57,19 +57,6 @@ namespace Tests.Negocio
         }
 
         [Fact]
-        public void listado_por_tipo_rango_de_fechas_y_filtro()
-        {
-            var factura = Datos.crearTransaccion("200", DateTime.Today.AddHours(10), cliente, dosLineas());
-            DataTable tabla = new TransaccionControlador().listarPorCodigoTransaccionPorRangoFechasPorFiltro("200", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), factura.numero_transaccion);
-            DataRow fila = tabla.Rows.Cast<DataRow>().Single();
-            Assert.Equal(factura.id_transaccion, Convert.ToInt64(fila["ID"]));
-            Assert.Equal("001-001-" + factura.secuencia_sri, fila["FACTURA"]);
-            Assert.Equal(28m, Convert.ToDecimal(fila["TOTAL"]));
-            Assert.Equal(true, fila["CERRADO"]);
-            Assert.Equal(factura.razon_social, fila["RAZÓN SOCIAL"]);
-        }
-
-        [Fact]
         public void cuenta_de_comprobantes_electronicos()
         {
             ConstantesGlobales.FECHA_PAGO = DateTime.Now.AddDays(1);
@@ -88,12 +75,12 @@ namespace Tests.Negocio
         public void mensajes_de_error_del_comprobante()
         {
             var factura = Datos.crearTransaccion("200", DateTime.Now, cliente, dosLineas());
-            Autorizar(factura, "DEV", "ERROR UNO", "ERROR DOS");
+            Datos.autorizar(factura, "DEV", mensajes: new[] { "ERROR UNO", "ERROR DOS" });
             var mensajes = new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(factura.id_tipo_transaccion, (int)factura.id_transaccion);
             Assert.Equal(new[] { "ERROR DOS", "ERROR UNO" }, mensajes.Select(a => a.mensaje).OrderBy(a => a));
             // The type and the reference must both match.
             var otra = Datos.crearTransaccion("202", DateTime.Now, cliente, dosLineas());
-            Autorizar(otra, "DEV", "ERROR NOTA");
+            Datos.autorizar(otra, "DEV", mensajes: new[] { "ERROR NOTA" });
             Assert.Empty(new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(otra.id_tipo_transaccion, (int)factura.id_transaccion));
             Assert.Single(new MensajeErrorCEControlador().listarPorIdTipoTransaccionPorIdReferencia(otra.id_tipo_transaccion, (int)otra.id_transaccion));
         }
@@ -108,7 +95,6 @@ namespace Tests.Negocio
             Assert.False(string.IsNullOrEmpty(controlador.mensaje));
 
             var buena = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
-            buena.numero_transaccion = "MASIVO-" + Datos.unico();
             var masivo = new TransaccionControlador();
             var malaMasiva = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
             malaMasiva.id_tipo_transaccion = -1;
@@ -118,7 +104,7 @@ namespace Tests.Negocio
         }
 
         [Fact]
-        public void listado_filtra_tipo_fechas_borrados_y_texto()
+        public void listado_por_tipo_fechas_y_filtro_sin_borrados()
         {
             string nombre = "Comercial O'Brien " + Datos.unico(6);
             var otroCliente = Datos.crearCliente(nombre);
@@ -130,13 +116,13 @@ namespace Tests.Negocio
             Assert.True(controlador.persistir(), controlador.mensaje);
             var antigua = Datos.crearTransaccion("200", DateTime.Today.AddDays(-10), otroCliente, dosLineas());
             var notaCredito = Datos.crearTransaccion("202", DateTime.Today.AddHours(9), otroCliente, dosLineas());
-            Autorizar(cerrada, "AUT");
+            Datos.autorizar(cerrada, "AUT");
 
             Func<string, DateTime, string, DataRow[]> listar = (codigo, desde, filtro) => new TransaccionControlador().listarPorCodigoTransaccionPorRangoFechasPorFiltro(codigo, desde, DateTime.Today.AddDays(1), filtro).Rows.Cast<DataRow>().ToArray();
             // The name's quote stays inside the literal, and LIKE ignores case.
             var filas = listar("200", DateTime.Today.AddDays(-1), nombre.ToUpper());
             Assert.Equal(new[] { cerrada.id_transaccion, abierta.id_transaccion }, filas.Select(a => Convert.ToInt64(a["ID"])));
-            Assert.Equal(new object[] { true, "AUTORIZADO" }, new[] { filas[0]["CERRADO"], filas[0]["ESTADO COMPROBANTE"] });
+            Assert.Equal(new object[] { "001-001-" + cerrada.secuencia_sri, cerrada.razon_social, 28m, true, "AUTORIZADO" }, new[] { filas[0]["FACTURA"], filas[0]["RAZÓN SOCIAL"], Convert.ToDecimal(filas[0]["TOTAL"]), filas[0]["CERRADO"], filas[0]["ESTADO COMPROBANTE"] });
             Assert.Equal(new object[] { false, DBNull.Value }, new[] { filas[1]["CERRADO"], filas[1]["ESTADO COMPROBANTE"] });
             Assert.Equal(3, listar("200", DateTime.Today.AddDays(-11), nombre).Length);
             Assert.Equal(notaCredito.id_transaccion, Convert.ToInt64(listar("202", DateTime.Today.AddDays(-1), nombre).Single()["ID"]));
@@ -144,7 +130,6 @@ namespace Tests.Negocio
             Assert.Contains(listar("200", DateTime.Today.AddDays(-1), null), a => Convert.ToInt64(a["ID"]) == cerrada.id_transaccion);
             Assert.Empty(listar("200' OR '1'='1", DateTime.Today.AddDays(-1), null));
         }
-
 
         [Fact]
         public void lineas_e_impuestos_borrados_no_se_listan()
@@ -162,18 +147,5 @@ namespace Tests.Negocio
             Assert.Empty(new DetalleTransaccionControlador().listarTodosCamposPorIdTransaccion(-1));
         }
 
-        void Autorizar(inv_transaccion factura, string estado, params string[] mensajes)
-        {
-            var autorizacion = new AutorizacionCEControlador();
-            autorizacion.ceAutorizacion = new ce_autorizacion
-            {
-                fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, fecha_autorizacion = DateTime.Now, id_tipo_transaccion = factura.id_tipo_transaccion, id_referencia = (int)factura.id_transaccion,
-                id_ambiente_comprobante_electronico = Datos.catalogo("AMBCE", "PRU").id_catalogo_general, id_tipo_emision_comprobante_electronico = Datos.catalogo("TIPEMI", "NOR").id_catalogo_general,
-                id_estado_comprobante = Datos.catalogo("EST", estado).id_catalogo_general, clave_acceso = string.Empty, numero_autorizacion = string.Empty,
-            };
-            foreach (var texto in mensajes)
-                autorizacion.ceAutorizacion.ce_mensaje_error.Add(new ce_mensaje_error { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, mensaje = texto });
-            Assert.True(autorizacion.persistir(), autorizacion.mensaje);
-        }
     }
 }
