@@ -57,7 +57,7 @@ namespace Controlador.Negocio
         /// </summary>
         public gen_catalogo_negocio obtenerPorIdPorIdEMpresa(int id, int idEmpresa)
         {
-            genCatalogoNegocio = init.gen_catalogo_negocio.Where(a => a.borrado.Equals(false) && a.id_catalogo_negocio.Equals(id) && a.id_empresa.Equals(idEmpresa)).FirstOrDefault();
+            genCatalogoNegocio = init.gen_catalogo_negocio.Where(a => a.borrado.Equals(false) && a.id_catalogo_negocio.Equals(id) && a.id_empresa == idEmpresa).FirstOrDefault();
             return genCatalogoNegocio;
         }
 
@@ -79,7 +79,7 @@ namespace Controlador.Negocio
         {
             return init.gen_catalogo_negocio.Include("gen_catalogo_negocio_up")
                 .Where(a => a.gen_catalogo_negocio_up.nemonico.Equals(CodigoGrupo)
-                    && a.id_empresa.Equals(idEmpresa)
+                    && a.id_empresa == idEmpresa
                     && (string.IsNullOrEmpty(filtro) ? true : a.nemonico.Contains(filtro) && a.nombre.Contains(filtro))
                 ).ToList();
         }
