@@ -67,16 +67,27 @@ namespace Tests.General
             punto.genPuntoEmision = new gen_punto_emision { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_establecimiento = caja1.id_establecimiento, nemonico = "CAJA3", nombre = "CAJA 3", codigo_sri = "003", borrado = true };
             Assert.True(punto.persistir(), punto.mensaje);
 
-            for (int vez = 0; vez < 2; vez++)
+            string usuario = Dto.General.ConstantesGlobales.USUARIO_AUTENTICADO;
+            Dto.General.ConstantesGlobales.USUARIO_AUTENTICADO = "d'Alembert";
+            try
             {
-                Assert.True(new TipoTransaccionEmpresaControlador().generarPorIdEmpresa(idEmpresa));
-                Assert.True(new SecuenciaSistemaControlador().generarPorIdEmpresa(idEmpresa));
-                Assert.True(new SecuenciaSRIControlador().generarPorIdEmpresa(idEmpresa));
+                for (int vez = 0; vez < 2; vez++)
+                {
+                    Assert.True(new TipoTransaccionEmpresaControlador().generarPorIdEmpresa(idEmpresa));
+                    Assert.True(new SecuenciaSistemaControlador().generarPorIdEmpresa(idEmpresa));
+                    Assert.True(new SecuenciaSRIControlador().generarPorIdEmpresa(idEmpresa));
+                }
+            }
+            finally
+            {
+                Dto.General.ConstantesGlobales.USUARIO_AUTENTICADO = usuario;
             }
             gen_empresa empresa = new EmpresaControlador().obtenerPorId(idEmpresa);
             var porTipo = empresa.gen_tipo_transaccion_empresa.ToList();
             Assert.Equal(8, porTipo.Count);
             Assert.Equal(8, porTipo.Select(a => a.id_tipo_transaccion).Distinct().Count());
+            // The user name goes into the SQL text with its quote doubled.
+            Assert.All(porTipo, a => Assert.Equal("d'Alembert", a.usuario_crea));
             Assert.All(porTipo, a => Assert.Equal(10, a.gen_secuencia_sistema.Single().longitud_numero));
             Assert.Equal(porTipo.Select(a => a.gen_tipo_transaccion.codigo).OrderBy(a => a), porTipo.Select(a => a.gen_secuencia_sistema.Single().prefijo_numero).OrderBy(a => a));
             // SRI sequences: one per electronic inventory type (200, 202, 204, 111) and live emission point.

@@ -74,6 +74,8 @@ namespace Tests.General
             Assert.Same(caja, punto.obtenerPorId((int)caja.id_punto_emision));
             punto.genPuntoEmision = new gen_punto_emision { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_establecimiento = matriz.id_establecimiento, nemonico = "CAJA2", nombre = "Caja Dos", codigo_sri = "002" };
             Assert.True(punto.persistir(), punto.mensaje);
+            punto.genPuntoEmision = new gen_punto_emision { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_establecimiento = matriz.id_establecimiento, nemonico = "CAJA3", nombre = "Caja Tres", codigo_sri = "003", borrado = true };
+            Assert.True(punto.persistir(), punto.mensaje);
             Assert.Equal(2, new PuntoEmisionControlador().listarPorIdEstablecimientoPorFiltro((int)matriz.id_establecimiento, null).Count);
             // The filter looks in the mnemonic, SRI code and name, ignoring case.
             Assert.Equal("CAJA2", new PuntoEmisionControlador().listarPorIdEstablecimientoPorFiltro((int)matriz.id_establecimiento, "002").Single().nemonico);
@@ -104,7 +106,13 @@ namespace Tests.General
                 Datos.cuentaCorreo(nueva.id_empresa, "smtp.gmail.com", 587, "c@ejemplo.example"), Datos.cuentaCorreo(-1, "smtp.gmail.com", 587, "d@ejemplo.example") }));
             Assert.False(string.IsNullOrEmpty(fallido.mensaje));
             Assert.Equal(3, new ClienteCorreoControlador().listarPorIdEmpresa(nueva.id_empresa).Count);
-            Assert.Null(new ClienteCorreoControlador().obtenerPorId(-1));
+
+            // A deleted account is neither found nor listed.
+            var borrar = new ClienteCorreoControlador();
+            borrar.obtenerPorId((int)id).borrado = true;
+            Assert.True(borrar.persistir(), borrar.mensaje);
+            Assert.Null(new ClienteCorreoControlador().obtenerPorId((int)id));
+            Assert.Equal(2, new ClienteCorreoControlador().listarPorIdEmpresa(nueva.id_empresa).Count);
         }
 
         [Fact]
