@@ -73,7 +73,8 @@ iniciar_servicios_web() {
         dotnet build "$STUBS/ServiciosWeb/ServiciosWeb.csproj" -c Release -v q -nologo > "$DATOS/serviciosweb-build.log"
     fi
     if [ -s "$DATOS/serviciosweb.pid" ] && kill -0 "$(cat "$DATOS/serviciosweb.pid")" 2>/dev/null; then return 0; fi
-    (cd "$STUBS/ServiciosWeb" && nohup dotnet "$dll" "${SERVICIOS_WEB_PUERTO:-8089}" > "$DATOS/serviciosweb.log" 2>&1 < /dev/null & echo $! > "$DATOS/serviciosweb.pid")
+    # Only the server itself is put in the background, so the pid kept is the one stop must end.
+    (cd "$STUBS/ServiciosWeb" || exit 1; nohup dotnet "$dll" "${SERVICIOS_WEB_PUERTO:-8089}" > "$DATOS/serviciosweb.log" 2>&1 < /dev/null & echo $! > "$DATOS/serviciosweb.pid")
     esperar_puerto "${SERVICIOS_WEB_PUERTO:-8089}"
 }
 
