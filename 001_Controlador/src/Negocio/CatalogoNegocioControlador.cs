@@ -79,7 +79,7 @@ namespace Controlador.Negocio
         {
             return init.gen_catalogo_negocio.Include("gen_catalogo_negocio_up")
                 .Where(a => a.gen_catalogo_negocio_up.nemonico.Equals(CodigoGrupo)
-                    && a.id_empresa.Equals(idEmpresa)
+                    && a.id_empresa.Value.Equals(idEmpresa)
                     && (string.IsNullOrEmpty(filtro) ? true : a.nemonico.Contains(filtro) && a.nombre.Contains(filtro))
                 ).ToList();
         }
