@@ -115,7 +115,7 @@ namespace Controlador.ComprobanteElectronico
                     }
                     else
                     {
-                        if (listaDetalle.FirstOrDefault().inv_transaccion.gen_detalle_pago.Any(a => a.borrado && !a.gen_forma_pago_empresa.gen_forma_pago.id_codigo_sri.HasValue))
+                        if (listaDetalle.FirstOrDefault().inv_transaccion.gen_detalle_pago.Any(a => !a.borrado && !a.gen_forma_pago_empresa.gen_forma_pago.id_codigo_sri.HasValue))
                         {
                             mensaje += ((string.IsNullOrEmpty(mensaje)) ? string.Empty : "\n") + "LA(S) FORMA(S) DE PAGO NO ESTA(N) CONFIGURADA(S) CON EL (LOS) CODIGO(S) DEL SRI";
                             respuesta = false;
