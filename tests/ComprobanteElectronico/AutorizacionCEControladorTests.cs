@@ -34,7 +34,7 @@ namespace Tests.ComprobanteElectronico
         [InlineData("111", "liquidacionCompra", "infoLiquidacionCompra/identificacionProveedor", DatosCE.PROVEEDOR)]
         public void comprobante_se_genera_firma_envia_y_autoriza(string codigo, string raiz, string ruta, string valor)
         {
-            var datos = new DatosCE();
+            using var datos = new DatosCE();
             long? factura = codigo == "202" || codigo == "204" ? datos.transaccion("200", DatosCE.secuencia()) : (long?)null;
             long id = datos.transaccion(codigo, DatosCE.secuencia(), factura);
 
@@ -64,7 +64,7 @@ namespace Tests.ComprobanteElectronico
         [Fact]
         public void xml_de_factura_infotributaria_clave_e_impuestos_agrupados()
         {
-            var datos = new DatosCE();
+            using var datos = new DatosCE();
             string secuencia = DatosCE.secuencia();
             long id = datos.transaccion("200", secuencia);
             datos.autorizar("200", id);
@@ -92,7 +92,7 @@ namespace Tests.ComprobanteElectronico
         [Fact]
         public void generacion_incompleta_deja_generado_con_los_motivos()
         {
-            var datos = new DatosCE();
+            using var datos = new DatosCE();
             Action<inv_transaccion> sinValor = t => { foreach (var linea in t.inv_detalle_transaccion) linea.valor_total = 0; };
             long idFormaPago = DatosCE.formaPagoSinCodigoSri();
             var casos = new[] {
@@ -116,7 +116,7 @@ namespace Tests.ComprobanteElectronico
         [Fact]
         public void firma_fallida_deja_generado_con_mensaje()
         {
-            var datos = new DatosCE("otra");
+            using var datos = new DatosCE("otra");
             long id = datos.transaccion("200", DatosCE.secuencia());
             var controlador = new AutorizacionCEControlador();
             Assert.Empty(datos.autorizar("200", id, controlador));
@@ -134,7 +134,7 @@ namespace Tests.ComprobanteElectronico
         public void clave_repetida_se_devuelve_con_el_mensaje_del_sri()
         {
             // Two facturas with the same date and sequence get the same access key.
-            var datos = new DatosCE();
+            using var datos = new DatosCE();
             string secuencia = DatosCE.secuencia();
             long primera = datos.transaccion("200", secuencia), segunda = datos.transaccion("200", secuencia);
             datos.autorizar("200", primera);
@@ -152,7 +152,7 @@ namespace Tests.ComprobanteElectronico
         [Fact]
         public void autorizado_no_cambia_en_una_segunda_llamada()
         {
-            var datos = new DatosCE();
+            using var datos = new DatosCE();
             long id = datos.transaccion("200", DatosCE.secuencia());
             datos.autorizar("200", id);
             var antes = DatosCE.autorizacion("200", id);

@@ -13,9 +13,10 @@ namespace Tests.ComprobanteElectronico
     /// Data for the electronic-voucher tests, built through the controllers: the seed company
     /// completed for the test environment with a certificate, a customer (also recipient), a
     /// supplier, a carrier, an item and transactions of the four voucher types with lines, taxes
-    /// and a payment. Third parties and the item are made once per database.
+    /// and a payment. Third parties and the item are made once per database; Dispose gives the
+    /// company back its former values.
     /// </summary>
-    public class DatosCE
+    public class DatosCE : IDisposable
     {
         public const string RUC = "1790011674001", CLIENTE = "0990017212001", PROVEEDOR = "1710034065", TRANSPORTISTA = "1791256115001";
         static long siguiente = DateTime.Now.Ticks / 10000 % 800000000 + 100000000;
@@ -25,6 +26,7 @@ namespace Tests.ComprobanteElectronico
         public readonly List<gen_catalogo_general> estados = new CatalogoControlador().listarPorListaCodigosGrupo(new List<string> { "EST" });
         public readonly string temporal = Apoyo.carpetaTemporal(), final = Apoyo.carpetaTemporal();
         readonly CatalogoControlador catalogo = new CatalogoControlador();
+        readonly Dictionary<System.Reflection.PropertyInfo, object> antes;
 
         /// <summary>The company gets a RUC, the test environment and a PKCS#12 made now; its stored password is contrasenia.</summary>
         public DatosCE(string contrasenia = Apoyo.CONTRASENIA)
@@ -33,6 +35,7 @@ namespace Tests.ComprobanteElectronico
             string certificados = Apoyo.carpetaTemporal();
             Apoyo.crearCertificado(certificados, "firma.p12", DateTime.UtcNow.AddDays(-1), DateTime.UtcNow.AddYears(1));
             var e = empresaControlador.obtenerPorId(ConstantesGlobales.ID_EMPRESA);
+            antes = typeof(gen_empresa).GetProperties().Where(a => a.PropertyType.IsValueType || a.PropertyType == typeof(string)).ToDictionary(a => a, a => a.GetValue(e));
             e.numero_identificacion = RUC;
             e.id_tipo_identificacion = id("TIPIDE", "RUC");
             e.id_ambiente_comprobante_electronico = id("AMBCE", "PRU");
@@ -45,6 +48,12 @@ namespace Tests.ComprobanteElectronico
             e.nombre_certificado_electronico = "firma.p12";
             e.contrasenia_certificado_electronico = contrasenia;
             e.ruta_comprobante_electronico = final;
+            if (!empresaControlador.persistir()) throw new InvalidOperationException(empresaControlador.mensaje);
+        }
+
+        public void Dispose()
+        {
+            foreach (var valor in antes) valor.Key.SetValue(empresa, valor.Value);
             if (!empresaControlador.persistir()) throw new InvalidOperationException(empresaControlador.mensaje);
         }
 
