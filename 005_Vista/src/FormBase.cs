@@ -330,7 +330,7 @@ namespace Vista
                             rbnBtnDescriptionMenuItem.Tag = regHijo;
                             if (!string.IsNullOrEmpty(regHijo.RUTA))
                             {
-                                rbnBtn.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regHijo.RUTA), 32, 32);
+                                rbnBtnDescriptionMenuItem.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regHijo.RUTA), 32, 32);
                             }
                             rbnBtnDescriptionMenuItem.Click += ribbonDescriptionMenuItem_Click;
 
