@@ -8,7 +8,8 @@ if [ -f stubs/iniciar.sh ]; then
   bash stubs/iniciar.sh start
   trap 'bash stubs/iniciar.sh stop' EXIT
 fi
-runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
+# The runner's copy in the output folder (see Tests.csproj): the report viewer finds its layouts next to it.
+runner=tests/bin/Debug/net48/xunit.console.exe
 salida=$(mktemp)
 set +e
 MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll "$@" 2>&1 | tee "$salida"
