@@ -135,6 +135,11 @@ namespace Tests.Vista
         {
             Conexion.CADENA_CONEXION = cadena;
             Conexion.NOMBRE_BASE_DATOS = nombre;
+            // The 5 s licence timers of the main windows opened are local to Load and can't be
+            // stopped: marked as synced for today, they stop querying (a later test that breaks
+            // the connection on purpose would otherwise crash the run from their thread).
+            Dto.General.ConstantesGlobales.SINCRONIZADO_CON_SW_SELBEZA = true;
+            Dto.General.ConstantesGlobales.FECHA_ACTUAL = DateTime.Now.Date;
         }
     }
 
