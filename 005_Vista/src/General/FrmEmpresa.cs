@@ -795,7 +795,8 @@ namespace Vista.General
                                                                                 ConstantesGlobales.RUC_EMPRESA = ec.genEmpresa.numero_identificacion;
                                                                                 ConstantesGlobales.RAZON_SOCIAL_EMPRESA = ec.genEmpresa.razon_social;
                                                                                 ConstantesGlobales.NOMBRE_COMERCIAL_EMPRESA = ec.genEmpresa.nombre_comercial;
-                                                                                ConstantesGlobales.ID_PAIS = ec.genEmpresa.gen_division_geografica.gen_division_geografica_padre.id_division_geografica_padre.Value;
+                                                                                // A new company is a plain object that does not load its city, so the country comes from the chosen city.
+                                                                                ConstantesGlobales.ID_PAIS = ((gen_division_geografica)btnCiudad.Tag).gen_division_geografica_padre.id_division_geografica_padre.Value;
                                                                                 FormBase.eventoActivatedInformacionEmpresa = true;
                                                                             }
                                                                             MessageBox.Show(null, "Información grabada exitosamente", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
