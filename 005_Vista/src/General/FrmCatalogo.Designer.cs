@@ -19,7 +19,15 @@ namespace Vista.General
         {
             this.dgvLista = new System.Windows.Forms.DataGridView();
             this.btnSeleccionar = new System.Windows.Forms.Button();
+            this.txtFiltro = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
+            // 
+            // txtFiltro
+            // 
+            this.txtFiltro.Location = new System.Drawing.Point(12, 12);
+            this.txtFiltro.Name = "txtFiltro";
+            this.txtFiltro.Size = new System.Drawing.Size(300, 20);
+            this.txtFiltro.TextChanged += new System.EventHandler(this.listar);
             // 
             // dgvLista
             // 
@@ -27,11 +35,11 @@ namespace Vista.General
             this.dgvLista.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.dgvLista.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
             this.dgvLista.BackgroundColor = System.Drawing.Color.White;
-            this.dgvLista.Location = new System.Drawing.Point(12, 12);
+            this.dgvLista.Location = new System.Drawing.Point(12, 40);
             this.dgvLista.Name = "dgvLista";
             this.dgvLista.ReadOnly = true;
             this.dgvLista.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
-            this.dgvLista.Size = new System.Drawing.Size(840, 380);
+            this.dgvLista.Size = new System.Drawing.Size(840, 352);
             this.dgvLista.DoubleClick += new System.EventHandler(this.btnSeleccionar_Click);
             // 
             // btnSeleccionar
@@ -50,11 +58,12 @@ namespace Vista.General
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(864, 441);
+            this.Controls.Add(this.txtFiltro);
             this.Controls.Add(this.dgvLista);
             this.Controls.Add(this.btnSeleccionar);
             this.Name = "FrmCatalogo";
             this.Text = "Catálogo";
-            this.Load += new System.EventHandler(this.FrmCatalogo_Load);
+            this.Load += new System.EventHandler(this.listar);
             this.ResumeLayout(false);
         }
 
@@ -62,5 +71,6 @@ namespace Vista.General
 
         private System.Windows.Forms.DataGridView dgvLista;
         private System.Windows.Forms.Button btnSeleccionar;
+        private System.Windows.Forms.TextBox txtFiltro;
     }
 }

@@ -7,8 +7,8 @@ using System.Windows.Forms;
 namespace Vista.General
 {
     /// <summary>
-    /// Picker over the catalog entries the caller hands in. On OK, ID_SELECICONADO holds the
-    /// chosen id_catalogo_general.
+    /// Picker over the catalog entries the caller hands in, filtered by code or name. On OK,
+    /// ID_SELECICONADO holds the chosen id_catalogo_general.
     /// </summary>
     public partial class FrmCatalogo : Form
     {
@@ -22,9 +22,10 @@ namespace Vista.General
             InitializeComponent();
         }
 
-        private void FrmCatalogo_Load(object sender, EventArgs e)
+        private void listar(object sender, EventArgs e)
         {
-            dgvLista.DataSource = listaCatalogoGeneral.Select(a => new { ID = a.id_catalogo_general, CÓDIGO = a.codigo, NOMBRE = a.nombre }).ToList();
+            string filtro = txtFiltro.Text.ToUpper();
+            dgvLista.DataSource = listaCatalogoGeneral.Where(a => (a.codigo ?? string.Empty).ToUpper().Contains(filtro) || (a.nombre ?? string.Empty).ToUpper().Contains(filtro)).Select(a => new { ID = a.id_catalogo_general, CÓDIGO = a.codigo, NOMBRE = a.nombre }).ToList();
             dgvLista.Columns["ID"].Visible = false;
         }
 

@@ -10,6 +10,7 @@ namespace Vista.General
             this.dgvListaEmpresas = new System.Windows.Forms.DataGridView();
             this.btnNuevo = new System.Windows.Forms.Button();
             this.btnEditar = new System.Windows.Forms.Button();
+            this.txtBuscar = new System.Windows.Forms.TextBox();
             this.tcEdicion = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.tpInformacionSri = new System.Windows.Forms.TabPage();
@@ -32,6 +33,11 @@ namespace Vista.General
             this.pnlLst.Controls.Add(this.dgvListaEmpresas);
             this.pnlLst.Controls.Add(this.btnNuevo);
             this.pnlLst.Controls.Add(this.btnEditar);
+            this.pnlLst.Controls.Add(this.txtBuscar);
+            this.txtBuscar.Location = new System.Drawing.Point(262, 14);
+            this.txtBuscar.Name = "txtBuscar";
+            this.txtBuscar.Size = new System.Drawing.Size(300, 20);
+            this.txtBuscar.TextChanged += new System.EventHandler(this.txtBuscar_TextChanged);
             this.btnNuevo.Image = global::Vista.Properties.Resources.nuevo16X16;
             this.btnNuevo.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnNuevo.Location = new System.Drawing.Point(12, 10);
@@ -195,6 +201,8 @@ namespace Vista.General
             this.dgvListaClientesCorreo.Name = "dgvListaClientesCorreo";
             this.dgvListaClientesCorreo.ReadOnly = true;
             this.dgvListaClientesCorreo.Size = new System.Drawing.Size(810, 260);
+            this.dgvListaClientesCorreo.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvListaClientesCorreo.DoubleClick += new System.EventHandler(this.dgvListaClientesCorreo_DoubleClick);
             this.tpServidorCorreo.Controls.Add(this.btnContraseñaCorreo);
             this.tpServidorCorreo.Controls.Add(this.btnAgregarClienteCorreo);
             this.tpServidorCorreo.Controls.Add(this.dgvListaClientesCorreo);
@@ -247,6 +255,7 @@ namespace Vista.General
         private System.Windows.Forms.DataGridView dgvListaEmpresas;
         private System.Windows.Forms.Button btnNuevo;
         private System.Windows.Forms.Button btnEditar;
+        private System.Windows.Forms.TextBox txtBuscar;
         private System.Windows.Forms.Button btnVolver;
         private System.Windows.Forms.TabPage tpGeneral;
         private System.Windows.Forms.TabPage tpInformacionSri;

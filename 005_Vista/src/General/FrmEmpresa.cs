@@ -46,10 +46,18 @@ namespace Vista.General
             }
         }
 
+        /// <summary>
+        /// Lists the companies whose identification number or names contain the search text.
+        /// </summary>
         private void listar()
         {
             EmpresaControlador ec = new EmpresaControlador();
-            dgvListaEmpresas.DataSource = ec.listarTodo().Select(a => new { ID = a.id_empresa, IDENTIFICACIÓN = a.numero_identificacion, NOMBRE_COMERCIAL = a.nombre_comercial, RAZÓN_SOCIAL = a.razon_social }).ToList();
+            dgvListaEmpresas.DataSource = ec.listarPorFiltro(txtBuscar.Text).Select(a => new { ID = a.id_empresa, IDENTIFICACIÓN = a.numero_identificacion, NOMBRE_COMERCIAL = a.nombre_comercial, RAZÓN_SOCIAL = a.razon_social }).ToList();
+        }
+
+        private void txtBuscar_TextChanged(object sender, EventArgs e)
+        {
+            listar();
         }
 
         private void btnEditar_Click(object sender, EventArgs e)
@@ -277,19 +285,18 @@ namespace Vista.General
                 }
             }
             ClienteCorreoControlador ccc = new ClienteCorreoControlador();
-            ccc.genClenteEmail = new gen_cliente_email()
+            // The account chosen in the list (its id in the button's Tag) is edited; otherwise one is added.
+            if (btnAgregarClienteCorreo.Tag == null || ccc.obtenerPorId(Convert.ToInt32(btnAgregarClienteCorreo.Tag)) == null)
             {
-                fecha_crea = DateTime.Now,
-                fecha_actualiza = DateTime.Now,
-                id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()),
-                email = txtRemitente.Text,
-                usuario = txtRemitente.Text,
-                contrasenia = txtContraseñaCorreo.Text,
-                servidor_email = txtServidorCorreo.Text,
-                puerto = txtPuerto.Text,
-                nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text,
-                mensaje_defecto = string.Empty
-            };
+                ccc.genClenteEmail = new gen_cliente_email() { fecha_crea = DateTime.Now, id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()), mensaje_defecto = string.Empty };
+            }
+            ccc.genClenteEmail.fecha_actualiza = DateTime.Now;
+            ccc.genClenteEmail.email = txtRemitente.Text;
+            ccc.genClenteEmail.usuario = txtRemitente.Text;
+            ccc.genClenteEmail.contrasenia = txtContraseñaCorreo.Text;
+            ccc.genClenteEmail.servidor_email = txtServidorCorreo.Text;
+            ccc.genClenteEmail.puerto = txtPuerto.Text;
+            ccc.genClenteEmail.nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text;
             if (ccc.persistir())
             {
                 tpServidorCorreo_Enter(sender, e);
@@ -297,6 +304,26 @@ namespace Vista.General
             else
             {
                 MessageBox.Show(null, ccc.mensaje, "Información", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+        }
+
+        /// <summary>
+        /// Opens the mail account double-clicked in the list for editing: its fields fill the
+        /// tab and btnAgregarClienteCorreo.Tag keeps its id.
+        /// </summary>
+        private void dgvListaClientesCorreo_DoubleClick(object sender, EventArgs e)
+        {
+            if (dgvListaClientesCorreo.CurrentRow != null)
+            {
+                DataGridViewRow fila = dgvListaClientesCorreo.CurrentRow;
+                btnAgregarClienteCorreo.Tag = fila.Cells["ID"].Value.ToString();
+                TextBox[] campos = { txtRemitente, txtContraseñaCorreo, txtServidorCorreo, txtPuerto, txtNombreCorreo };
+                string[] columnas = { "CORREO", "CONTRASEÑA", "SERVIDOR", "PUERTO", "NOMBRE" };
+                for (int i = 0; i < campos.Length; i++)
+                {
+                    campos[i].Text = fila.Cells[columnas[i]].Value?.ToString() ?? string.Empty;
+                    txt_Leave(campos[i], null);
+                }
             }
         }
 
