@@ -773,6 +773,8 @@ namespace Vista.General
                                                                                     if (System.IO.File.Exists(path))
                                                                                     {
                                                                                         pbLogo.Image.Dispose();
+                                                                                        // The picture box must not keep painting the disposed image.
+                                                                                        pbLogo.Image = Image.FromFile(pbLogo.Tag.ToString());
                                                                                         System.IO.File.Delete(path);
                                                                                     }
                                                                                     System.IO.File.Copy(pbLogo.Tag.ToString(), path);
