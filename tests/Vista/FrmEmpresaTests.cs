@@ -93,6 +93,8 @@ namespace Tests.Vista
                 Assert.True(editada.es_agente_retencion);
                 Assert.Equal(3, new CatalogoNegocioControlador().listarPorListaCodigosGrupoPorIdEmpresa(grupos, empresa.id_empresa).Count);
                 Assert.Equal("COSTA VERDE NORTE", ConstantesGlobales.NOMBRE_COMERCIAL_EMPRESA);
+                File.Delete(empresa.ruta_logotipo);
+                File.Delete(empresa.ruta_certificado_electronico + @"\" + empresa.nombre_certificado_electronico);
             }
         }
 
