@@ -125,7 +125,9 @@ namespace Vista.General
             {
                 btnLogotipo.Text = System.IO.Path.GetFileName(empresa.ruta_logotipo);
                 pbLogo.Tag = empresa.ruta_logotipo;
-                pbLogo.Image = Image.FromFile(empresa.ruta_logotipo);
+                // Read through File like the screen's other paths (backslashes resolve under Mono
+                // only there), and without keeping the file open for a later save to replace.
+                pbLogo.Image = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(empresa.ruta_logotipo)));
             }
             chkbObligadoContabilidad.Checked = empresa.es_obligado_contabilidad;
             chkbAgenteRetencion.Checked = empresa.es_agente_retencion;
