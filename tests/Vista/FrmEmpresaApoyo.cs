@@ -12,7 +12,7 @@ namespace Tests.Vista
     /// Drives the program's forms as a user would: handlers and controls by name, and the modal
     /// windows a handler opens (message boxes, pickers) answered from a timer inside their loop.
     /// </summary>
-    public static class Formularios
+    public static class EmpresaApoyo
     {
         const BindingFlags MIEMBRO = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 

@@ -11,7 +11,7 @@ using Modelo;
 using Vista;
 using Vista.General;
 using Xunit;
-using static Tests.Vista.Formularios;
+using static Tests.Vista.EmpresaApoyo;
 
 namespace Tests.Vista
 {
@@ -93,6 +93,12 @@ namespace Tests.Vista
                 Assert.True(editada.es_agente_retencion);
                 Assert.Equal(3, new CatalogoNegocioControlador().listarPorListaCodigosGrupoPorIdEmpresa(grupos, empresa.id_empresa).Count);
                 Assert.Equal("COSTA VERDE NORTE", ConstantesGlobales.NOMBRE_COMERCIAL_EMPRESA);
+                // Opened again by its id, the company shows its logo and certificate.
+                using (FrmEmpresa abierta = AbrirEmpresa(id: empresa.id_empresa))
+                {
+                    Assert.NotNull(Campo<PictureBox>(abierta, "pbLogo").Image);
+                    Assert.Equal(empresa.nombre_certificado_electronico, Campo<Button>(abierta, "btnRutaFirma").Text);
+                }
                 File.Delete(empresa.ruta_logotipo);
                 File.Delete(empresa.ruta_certificado_electronico + @"\" + empresa.nombre_certificado_electronico);
             }
