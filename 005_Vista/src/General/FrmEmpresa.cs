@@ -268,7 +268,8 @@ namespace Vista.General
         }
 
         /// <summary>
-        /// Adds a mail account to the saved company; the company must be saved first.
+        /// Adds a mail account to the saved company, or saves the one opened from the list; the
+        /// company must be saved first.
         /// </summary>
         private void btnAgregarClienteCorreo_Click(object sender, EventArgs e)
         {
