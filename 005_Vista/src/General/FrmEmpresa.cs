@@ -46,10 +46,18 @@ namespace Vista.General
             }
         }
 
+        /// <summary>
+        /// Lists the companies whose identification number or names contain the search text.
+        /// </summary>
         private void listar()
         {
             EmpresaControlador ec = new EmpresaControlador();
-            dgvListaEmpresas.DataSource = ec.listarTodo().Select(a => new { ID = a.id_empresa, IDENTIFICACIÓN = a.numero_identificacion, NOMBRE_COMERCIAL = a.nombre_comercial, RAZÓN_SOCIAL = a.razon_social }).ToList();
+            dgvListaEmpresas.DataSource = ec.listarPorFiltro(txtBuscar.Text).Select(a => new { ID = a.id_empresa, IDENTIFICACIÓN = a.numero_identificacion, NOMBRE_COMERCIAL = a.nombre_comercial, RAZÓN_SOCIAL = a.razon_social }).ToList();
+        }
+
+        private void txtBuscar_TextChanged(object sender, EventArgs e)
+        {
+            listar();
         }
 
         private void btnEditar_Click(object sender, EventArgs e)
@@ -117,7 +125,9 @@ namespace Vista.General
             {
                 btnLogotipo.Text = System.IO.Path.GetFileName(empresa.ruta_logotipo);
                 pbLogo.Tag = empresa.ruta_logotipo;
-                pbLogo.Image = Image.FromFile(empresa.ruta_logotipo);
+                // Read through File like the screen's other paths (backslashes resolve under Mono
+                // only there), and without keeping the file open for a later save to replace.
+                pbLogo.Image = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(empresa.ruta_logotipo)));
             }
             chkbObligadoContabilidad.Checked = empresa.es_obligado_contabilidad;
             chkbAgenteRetencion.Checked = empresa.es_agente_retencion;
@@ -258,7 +268,8 @@ namespace Vista.General
         }
 
         /// <summary>
-        /// Adds a mail account to the saved company; the company must be saved first.
+        /// Adds a mail account to the saved company, or saves the one opened from the list; the
+        /// company must be saved first.
         /// </summary>
         private void btnAgregarClienteCorreo_Click(object sender, EventArgs e)
         {
@@ -277,19 +288,18 @@ namespace Vista.General
                 }
             }
             ClienteCorreoControlador ccc = new ClienteCorreoControlador();
-            ccc.genClenteEmail = new gen_cliente_email()
+            // The account chosen in the list (its id in the button's Tag) is edited; otherwise one is added.
+            if (btnAgregarClienteCorreo.Tag == null || ccc.obtenerPorId(Convert.ToInt32(btnAgregarClienteCorreo.Tag)) == null)
             {
-                fecha_crea = DateTime.Now,
-                fecha_actualiza = DateTime.Now,
-                id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()),
-                email = txtRemitente.Text,
-                usuario = txtRemitente.Text,
-                contrasenia = txtContraseñaCorreo.Text,
-                servidor_email = txtServidorCorreo.Text,
-                puerto = txtPuerto.Text,
-                nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text,
-                mensaje_defecto = string.Empty
-            };
+                ccc.genClenteEmail = new gen_cliente_email() { fecha_crea = DateTime.Now, id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()), mensaje_defecto = string.Empty };
+            }
+            ccc.genClenteEmail.fecha_actualiza = DateTime.Now;
+            ccc.genClenteEmail.email = txtRemitente.Text;
+            ccc.genClenteEmail.usuario = txtRemitente.Text;
+            ccc.genClenteEmail.contrasenia = txtContraseñaCorreo.Text;
+            ccc.genClenteEmail.servidor_email = txtServidorCorreo.Text;
+            ccc.genClenteEmail.puerto = txtPuerto.Text;
+            ccc.genClenteEmail.nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text;
             if (ccc.persistir())
             {
                 tpServidorCorreo_Enter(sender, e);
@@ -297,6 +307,26 @@ namespace Vista.General
             else
             {
                 MessageBox.Show(null, ccc.mensaje, "Información", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+        }
+
+        /// <summary>
+        /// Opens the mail account double-clicked in the list for editing: its fields fill the
+        /// tab and btnAgregarClienteCorreo.Tag keeps its id.
+        /// </summary>
+        private void dgvListaClientesCorreo_DoubleClick(object sender, EventArgs e)
+        {
+            if (dgvListaClientesCorreo.CurrentRow != null)
+            {
+                DataGridViewRow fila = dgvListaClientesCorreo.CurrentRow;
+                btnAgregarClienteCorreo.Tag = fila.Cells["ID"].Value.ToString();
+                TextBox[] campos = { txtRemitente, txtContraseñaCorreo, txtServidorCorreo, txtPuerto, txtNombreCorreo };
+                string[] columnas = { "CORREO", "CONTRASEÑA", "SERVIDOR", "PUERTO", "NOMBRE" };
+                for (int i = 0; i < campos.Length; i++)
+                {
+                    campos[i].Text = fila.Cells[columnas[i]].Value?.ToString() ?? string.Empty;
+                    txt_Leave(campos[i], null);
+                }
             }
         }
 
@@ -746,6 +776,8 @@ namespace Vista.General
                                                                                     if (System.IO.File.Exists(path))
                                                                                     {
                                                                                         pbLogo.Image.Dispose();
+                                                                                        // The picture box must not keep painting the disposed image.
+                                                                                        pbLogo.Image = Image.FromFile(pbLogo.Tag.ToString());
                                                                                         System.IO.File.Delete(path);
                                                                                     }
                                                                                     System.IO.File.Copy(pbLogo.Tag.ToString(), path);
@@ -795,7 +827,8 @@ namespace Vista.General
                                                                                 ConstantesGlobales.RUC_EMPRESA = ec.genEmpresa.numero_identificacion;
                                                                                 ConstantesGlobales.RAZON_SOCIAL_EMPRESA = ec.genEmpresa.razon_social;
                                                                                 ConstantesGlobales.NOMBRE_COMERCIAL_EMPRESA = ec.genEmpresa.nombre_comercial;
-                                                                                ConstantesGlobales.ID_PAIS = ec.genEmpresa.gen_division_geografica.gen_division_geografica_padre.id_division_geografica_padre.Value;
+                                                                                // A new company is a plain object that does not load its city, so the country comes from the chosen city.
+                                                                                ConstantesGlobales.ID_PAIS = ((gen_division_geografica)btnCiudad.Tag).gen_division_geografica_padre.id_division_geografica_padre.Value;
                                                                                 FormBase.eventoActivatedInformacionEmpresa = true;
                                                                             }
                                                                             MessageBox.Show(null, "Información grabada exitosamente", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
