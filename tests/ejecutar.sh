@@ -12,7 +12,7 @@ fi
 runner=tests/bin/Debug/net48/xunit.console.exe
 salida=$(mktemp)
 set +e
-MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll "$@" 2>&1 | tee "$salida"
+MONO_IOMAP=all timeout 1500 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll "$@" 2>&1 | tee "$salida"
 codigo=${PIPESTATUS[0]}
 set -e
 # The plain closing line: "N passed, N failed".

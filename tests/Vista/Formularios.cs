@@ -54,20 +54,22 @@ namespace Tests.Vista
         }
 
         /// <summary>
-        /// While the returned timer lives, each new visible form but the main window goes once to the handler (on the UI thread, also
-        /// inside a modal dialog's loop). Every form it saw is kept in vistos.
+        /// From now on, each new visible form but the main window goes once to the handler (on the UI thread, also
+        /// inside a modal dialog's loop). Every form it saw is kept in vistos. Posted work runs from a second timer, so
+        /// a dialog that work opens is still answered (a timer does not tick again inside its own tick).
         /// </summary>
-        public static System.Windows.Forms.Timer atender(Action<Form> manejador, List<Form> vistos)
+        public static void atender(Action<Form> manejador, List<Form> vistos)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
+            var formularios = new System.Windows.Forms.Timer { Interval = 50 };
+            formularios.Tick += (s, e) =>
             {
-                (SynchronizationContext.Current as Contexto)?.ejecutarPendientes();
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     if (f.Visible && !(f is global::Vista.FormBase) && !vistos.Contains(f)) { vistos.Add(f); manejador(f); }
             };
-            timer.Start();
-            return timer;
+            var pendientes = new System.Windows.Forms.Timer { Interval = 50 };
+            pendientes.Tick += (s, e) => (SynchronizationContext.Current as Contexto)?.ejecutarPendientes();
+            formularios.Start();
+            pendientes.Start();
         }
 
         /// <summary>The text of a Mono MessageBox form (null for other forms).</summary>
