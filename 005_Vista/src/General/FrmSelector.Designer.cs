@@ -1,6 +1,6 @@
 namespace Vista.General
 {
-    partial class FrmDivisionGeografica
+    partial class FrmSelector
     {
         private System.ComponentModel.IContainer components = null;
 
@@ -53,7 +53,7 @@ namespace Vista.General
             this.btnSeleccionar.Text = "Seleccionar";
             this.btnSeleccionar.Click += new System.EventHandler(this.btnSeleccionar_Click);
             // 
-            // FrmDivisionGeografica
+            // FrmSelector
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -61,16 +61,15 @@ namespace Vista.General
             this.Controls.Add(this.txtFiltro);
             this.Controls.Add(this.dgvLista);
             this.Controls.Add(this.btnSeleccionar);
-            this.Name = "FrmDivisionGeografica";
-            this.Text = "División geográfica";
+            this.Name = "FrmSelector";
             this.Load += new System.EventHandler(this.listar);
             this.ResumeLayout(false);
         }
 
         #endregion
 
-        private System.Windows.Forms.DataGridView dgvLista;
-        private System.Windows.Forms.Button btnSeleccionar;
-        private System.Windows.Forms.TextBox txtFiltro;
+        protected System.Windows.Forms.DataGridView dgvLista;
+        protected System.Windows.Forms.Button btnSeleccionar;
+        protected System.Windows.Forms.TextBox txtFiltro;
     }
 }
