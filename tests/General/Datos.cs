@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Controlador.General;
 using Modelo;
 using Xunit;
 
 namespace Tests.General
 {
-    /// <summary>Rows the General tests create through the controllers, and a tiny SMTP sink.</summary>
+    /// <summary>Rows the General tests create through the controllers.</summary>
     static class Datos
     {
         public static string unico() => Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant();
@@ -68,66 +63,5 @@ namespace Tests.General
             fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_empresa = idEmpresa, servidor_email = servidor, puerto = puerto.ToString(),
             usuario = email, contrasenia = "clave", email = email, nombre_mostrar = "Ventas", mensaje_defecto = ""
         };
-    }
-
-    /// <summary>
-    /// A one-connection-at-a-time SMTP server on 127.0.0.1: answers 220/250/354/221 (or refuses
-    /// every mail with 550) and keeps the DATA of each message.
-    /// </summary>
-    sealed class SumideroSmtp : IDisposable
-    {
-        readonly TcpListener escucha = new TcpListener(IPAddress.Loopback, 0);
-        public readonly List<string> mensajes = new List<string>();
-        readonly bool rechazar;
-
-        public int puerto => ((IPEndPoint)escucha.LocalEndpoint).Port;
-
-        public SumideroSmtp(bool rechazar = false)
-        {
-            this.rechazar = rechazar;
-            escucha.Start();
-            new Thread(atender) { IsBackground = true }.Start();
-        }
-
-        void atender()
-        {
-            while (true)
-            {
-                TcpClient cliente;
-                try { cliente = escucha.AcceptTcpClient(); }
-                catch (Exception) { return; }
-                try
-                {
-                    using (cliente)
-                    using (var flujo = cliente.GetStream())
-                    using (var lector = new StreamReader(flujo, Encoding.ASCII))
-                    using (var escritor = new StreamWriter(flujo, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
-                    {
-                        cliente.ReceiveTimeout = 10000;
-                        escritor.WriteLine("220 sumidero");
-                        string linea;
-                        while ((linea = lector.ReadLine()) != null)
-                        {
-                            string orden = linea.ToUpperInvariant();
-                            if (orden.StartsWith("DATA"))
-                            {
-                                escritor.WriteLine("354 fin con .");
-                                var datos = new StringBuilder();
-                                while ((linea = lector.ReadLine()) != null && linea != ".") datos.Append(linea).Append("\n");
-                                lock (mensajes) mensajes.Add(datos.ToString());
-                                escritor.WriteLine("250 aceptado");
-                            }
-                            else if (orden.StartsWith("QUIT")) { escritor.WriteLine("221 adios"); break; }
-                            else if (orden.StartsWith("STARTTLS")) escritor.WriteLine("454 TLS no disponible");
-                            else if (rechazar && orden.StartsWith("MAIL")) escritor.WriteLine("550 buzon no disponible");
-                            else escritor.WriteLine("250 ok");
-                        }
-                    }
-                }
-                catch (Exception) { }
-            }
-        }
-
-        public void Dispose() => escucha.Stop();
     }
 }

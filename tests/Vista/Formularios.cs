@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -143,55 +141,5 @@ namespace Tests.Vista
             Dto.General.ConstantesGlobales.SINCRONIZADO_CON_SW_SELBEZA = true;
             Dto.General.ConstantesGlobales.FECHA_ACTUAL = DateTime.Now.Date;
         }
-    }
-
-    /// <summary>An SMTP server on a free local port that accepts every message and keeps it (envelope and DATA).</summary>
-    public class SumideroSmtp : IDisposable
-    {
-        readonly TcpListener escucha = new TcpListener(IPAddress.Loopback, 0);
-        public readonly List<string> mensajes = new List<string>();
-        public int puerto => ((IPEndPoint)escucha.LocalEndpoint).Port;
-
-        public SumideroSmtp()
-        {
-            escucha.Start();
-            new Thread(() =>
-            {
-                try { while (true) atender(escucha.AcceptTcpClient()); } catch (Exception) { }
-            }) { IsBackground = true }.Start();
-        }
-
-        void atender(TcpClient cliente)
-        {
-            using (cliente)
-            using (var flujo = cliente.GetStream())
-            using (var lector = new StreamReader(flujo, Encoding.UTF8))
-            using (var escritor = new StreamWriter(flujo, new UTF8Encoding(false)) { NewLine = "\r\n", AutoFlush = true })
-            {
-                var mensaje = new StringBuilder();
-                escritor.WriteLine("220 sumidero");
-                string linea;
-                while ((linea = lector.ReadLine()) != null)
-                {
-                    string orden = linea.ToUpperInvariant();
-                    if (orden.StartsWith("DATA"))
-                    {
-                        escritor.WriteLine("354 fin con .");
-                        while ((linea = lector.ReadLine()) != null && linea != ".") mensaje.AppendLine(linea);
-                        lock (mensajes) mensajes.Add(mensaje.ToString());
-                        mensaje.Clear();
-                        escritor.WriteLine("250 ok");
-                    }
-                    else if (orden.StartsWith("QUIT")) { escritor.WriteLine("221 adios"); return; }
-                    else
-                    {
-                        if (orden.StartsWith("MAIL") || orden.StartsWith("RCPT")) mensaje.AppendLine(linea);
-                        escritor.WriteLine("250 ok");
-                    }
-                }
-            }
-        }
-
-        public void Dispose() => escucha.Stop();
     }
 }
