@@ -4,7 +4,6 @@
 //   /pruebas|produccion/comprobantes-electronicos-ws/AutorizacionComprobantesOffline SRI authorization (SOAP)
 //   /licencia        the vendor's licence service: always refuses
 //   /identificacion  RUC or cédula lookup (?numero=...), answered from contribuyentes.json
-//   /ip              the public-IP check the licence request makes: the caller's own address
 // Received vouchers are kept in memory only, per environment.
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
@@ -68,10 +67,6 @@ void Atender(HttpListenerContext ctx)
     else if (ruta == "/identificacion" && contribuyentes.FirstOrDefault(c => c["NumeroIdentificacion"] == ctx.Request.QueryString["numero"]) is { } contribuyente)
     {
         Responder(ctx, 200, "application/json; charset=utf-8", JsonSerializer.Serialize(contribuyente));
-    }
-    else if (ruta == "/ip")
-    {
-        Responder(ctx, 200, "text/html", $"<html><head><title>Current IP Check</title></head><body>Current IP Address: {ctx.Request.RemoteEndPoint.Address}</body></html>");
     }
     else
     {

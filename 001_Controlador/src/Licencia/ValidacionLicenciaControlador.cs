@@ -4,7 +4,6 @@ using Modelo;
 using Newtonsoft.Json;
 using Parametro;
 using System;
-using System.Configuration;
 using System.Data.Entity;
 using System.Linq;
 using System.Net;
@@ -57,7 +56,7 @@ namespace Controlador.Licencia
         {
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["UrlConsultaIpPublica"]);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://checkip.dyndns.org");
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
                 // Only the first line of the response is read, so the body tag must sit on that
