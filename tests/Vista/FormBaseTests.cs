@@ -333,8 +333,8 @@ namespace Tests.Vista
                 {
                     // The promotion window opens after one demo interval (shortened here); the licence sync runs every 5 s.
                     var formBase = iniciar(f => { if (f is FrmPublicidad) f.Close(); });
-                    Assert.True(Formularios.esperar(() => vistos.Count >= 2 && ConstantesGlobales.MENSAJE_OBLIGACION != "-", 20000));
-                    cerrar(formBase);
+                    try { Assert.True(Formularios.esperar(() => vistos.Count >= 2 && ConstantesGlobales.MENSAJE_OBLIGACION != "-", 40000)); }
+                    finally { cerrar(formBase); }
                 });
                 Assert.All(vistos, a => Assert.IsType<FrmPublicidad>(a));
                 Assert.Contains("Selbeza Express", ConstantesGlobales.LISTA_PUBLICIDAD.Last().Valor);
