@@ -131,18 +131,28 @@ namespace Tests.Vista
                 }
             };
             Assert.True(otra.persistir(), otra.mensaje);
+            gen_empresa nueva = null;
             try
             {
                 Formularios.enUi(() =>
                 {
-                    // FrmEmpresa opens as a picker; the user selects the second company.
+                    // FrmEmpresa opens as a picker; the user selects the second company. On the second
+                    // start, a company is saved while the picker is open and chosen after Volver lists it.
                     FrmEmpresa selector = null;
+                    bool grabarNueva = false;
                     var formBase = iniciar(f =>
                     {
                         if (!(f is FrmEmpresa e)) return;
                         selector = e;
+                        int elegida = otra.genEmpresa.id_empresa;
+                        if (grabarNueva)
+                        {
+                            nueva = EmpresaApoyo.CrearEmpresa("TERCERA");
+                            EmpresaApoyo.Invocar(e, "btnVolver_Click");
+                            elegida = nueva.id_empresa;
+                        }
                         var lista = (DataGridView)Formularios.campo(e, "dgvListaEmpresas");
-                        lista.CurrentCell = lista.Rows.Cast<DataGridViewRow>().Single(a => a.Cells["ID"].Value.Equals(otra.genEmpresa.id_empresa)).Cells[0];
+                        lista.CurrentCell = lista.Rows.Cast<DataGridViewRow>().Single(a => a.Cells["ID"].Value.Equals(elegida)).Cells[0];
                         ((Button)Formularios.campo(e, "btnEditar")).PerformClick();
                     });
                     Assert.False(selector.editable);
@@ -150,12 +160,24 @@ namespace Tests.Vista
                     Assert.Equal(otra.genEmpresa.id_empresa, ConstantesGlobales.ID_EMPRESA);
                     Assert.Equal(otra.genEmpresa.numero_identificacion + " - SEGUNDA", formBase.Text);
                     cerrar(formBase);
+
+                    // The handler above keeps answering the windows of the next start.
+                    grabarNueva = true;
+                    formBase = new FormBase();
+                    formBase.Show();
+                    Assert.Equal(nueva.id_empresa, ConstantesGlobales.ID_EMPRESA);
+                    Assert.Equal(nueva.numero_identificacion + " - " + nueva.nombre_comercial, formBase.Text);
+                    cerrar(formBase);
                 });
             }
             finally
             {
-                otra.genEmpresa.borrado = true;
-                otra.persistir();
+                foreach (var creada in new[] { otra.genEmpresa, nueva }.Where(a => a != null))
+                {
+                    var ec = new EmpresaControlador();
+                    ec.obtenerPorId(creada.id_empresa).borrado = true;
+                    ec.persistir();
+                }
             }
         }
 
