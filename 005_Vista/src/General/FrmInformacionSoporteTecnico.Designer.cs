@@ -35,7 +35,7 @@ namespace Vista.General
             this.lblTitulo.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Bold);
             this.lblTitulo.Location = new System.Drawing.Point(64, 26);
             this.lblTitulo.Name = "lblTitulo";
-            this.lblTitulo.Text = "Soporte técnico SELBEZA";
+            this.lblTitulo.Text = "Soporte técnico";
             // 
             // lblContacto
             // 

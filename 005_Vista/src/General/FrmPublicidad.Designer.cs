@@ -47,7 +47,7 @@ namespace Vista.General
             this.MinimizeBox = false;
             this.Name = "FrmPublicidad";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "SELBEZA Express";
+            this.Text = "Publicidad";
             this.Load += new System.EventHandler(this.FrmPublicidad_Load);
             this.ResumeLayout(false);
         }
