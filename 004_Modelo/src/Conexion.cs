@@ -105,6 +105,9 @@ namespace Modelo
         public static bool obtenerInstanciaRequerida()
         {
             AccesoDatos accesoDatos = new AccesoDatos();
+            // The version read from the configured server (below 10, or from an earlier call) is
+            // no baseline for the instances found here.
+            VERSION_MOTOR_SQLSERVER = string.Empty;
             var listaInstanciaSqlServer = listarInstanciasLocalesSqlServerPorLineaComando();
             EscritorLog.escribirLog("3.- Instancias Sql Server encontradas: " + string.Join(", ", listaInstanciaSqlServer.ToArray()));
 
@@ -116,8 +119,7 @@ namespace Modelo
 
                     if (Convert.ToInt32(VERSION_MOTOR_SQLSERVER_ACTUAL.Split('.')[0]) >= 10)
                     {
-                        // The first qualifying instance sets the baseline. VERSION_MOTOR_SQLSERVER
-                        // may already hold a value from verificarConexion.
+                        // The first qualifying instance sets the baseline.
                         if (string.IsNullOrEmpty(VERSION_MOTOR_SQLSERVER))
                         {
                             VERSION_MOTOR_SQLSERVER = VERSION_MOTOR_SQLSERVER_ACTUAL;
@@ -195,7 +197,9 @@ namespace Modelo
 
         /// <summary>
         /// Creates the database, then overwrites it with INIT.bak from the application folder,
-        /// moving its files next to master's files. It always returns true; any failure is thrown.
+        /// moving its files next to master's files. It always returns true; any failure is thrown,
+        /// and a failure after the creation drops the new database again, so a later check does
+        /// not take the empty database for a restored one.
         /// </summary>
         public static bool crearBaseDatos(string cadenaConexion)
         {
@@ -205,33 +209,41 @@ namespace Modelo
             queryBase.Append("USE master; CREATE DATABASE [" + NOMBRE_BASE_DATOS.Replace("]", "]]") + "];");
             accesoDatos.ejecutarQryPorConexion(queryBase.ToString(), cadenaConexion);
 
-            queryBase = new StringBuilder();
-            queryBase.Append("SELECT physical_name ruta FROM sys.master_files WHERE name = 'master';");
-            // master's data folder is taken as the target folder. For example, C:\Data\master.mdf
-            // becomes C:\Data\.
-            string rutaMaster = accesoDatos.ejecutarQryPorConexion(queryBase.ToString(), cadenaConexion).Tables[0].AsEnumerable().Select(v => new { ruta = v.Field<string>("ruta") }).FirstOrDefault().ruta.Replace("master.mdf", "");
-            string rutaArchivo = RUTA_APLICACION + "INIT.bak";
-            string nombreLogico = string.Empty;
-            string nombreLogicoLog = string.Empty;
-            var archivosBase = accesoDatos.ejecutarQryPorConexion("RESTORE FILELISTONLY FROM DISK = N'" + textoSql(rutaArchivo) + "' WITH NOUNLOAD", cadenaConexion).Tables[0];
-
-            foreach (var nombreLogicoArchivo in archivosBase.AsEnumerable().Select(row => new { tipo = row.Field<string>("Type"), nombreLogico = row.Field<string>("LogicalName") }))
+            try
             {
-                // In FILELISTONLY output, "D" marks a data file. Every other type is treated as
-                // the log, so if there are several, the last one wins.
-                if (nombreLogicoArchivo.tipo.Equals("D"))
-                {
-                    nombreLogico = nombreLogicoArchivo.nombreLogico;
-                }
-                else
-                {
-                    nombreLogicoLog = nombreLogicoArchivo.nombreLogico;
-                }
-            }
+                queryBase = new StringBuilder();
+                queryBase.Append("SELECT physical_name ruta FROM sys.master_files WHERE name = 'master';");
+                // master's data folder is taken as the target folder. For example, C:\Data\master.mdf
+                // becomes C:\Data\.
+                string rutaMaster = accesoDatos.ejecutarQryPorConexion(queryBase.ToString(), cadenaConexion).Tables[0].AsEnumerable().Select(v => new { ruta = v.Field<string>("ruta") }).FirstOrDefault().ruta.Replace("master.mdf", "");
+                string rutaArchivo = RUTA_APLICACION + "INIT.bak";
+                string nombreLogico = string.Empty;
+                string nombreLogicoLog = string.Empty;
+                var archivosBase = accesoDatos.ejecutarQryPorConexion("RESTORE FILELISTONLY FROM DISK = N'" + textoSql(rutaArchivo) + "' WITH NOUNLOAD", cadenaConexion).Tables[0];
 
-            accesoDatos.ejecutarQryPorConexion(
-            "USE master;" +
-            "RESTORE DATABASE [" + NOMBRE_BASE_DATOS.Replace("]", "]]") + "] FROM  DISK = N'" + textoSql(rutaArchivo) + "' WITH  MOVE N'" + textoSql(nombreLogico) + "' TO N'" + textoSql(rutaMaster + NOMBRE_BASE_DATOS.Replace("\"", "_")) + ".mdf',  MOVE N'" + textoSql(nombreLogicoLog) + "' TO N'" + textoSql(rutaMaster + NOMBRE_BASE_DATOS.Replace("\"", "_")) + ".ldf',  NOUNLOAD,  REPLACE,  STATS = 10", cadenaConexion);
+                foreach (var nombreLogicoArchivo in archivosBase.AsEnumerable().Select(row => new { tipo = row.Field<string>("Type"), nombreLogico = row.Field<string>("LogicalName") }))
+                {
+                    // In FILELISTONLY output, "D" marks a data file. Every other type is treated as
+                    // the log, so if there are several, the last one wins.
+                    if (nombreLogicoArchivo.tipo.Equals("D"))
+                    {
+                        nombreLogico = nombreLogicoArchivo.nombreLogico;
+                    }
+                    else
+                    {
+                        nombreLogicoLog = nombreLogicoArchivo.nombreLogico;
+                    }
+                }
+
+                accesoDatos.ejecutarQryPorConexion(
+                "USE master;" +
+                "RESTORE DATABASE [" + NOMBRE_BASE_DATOS.Replace("]", "]]") + "] FROM  DISK = N'" + textoSql(rutaArchivo) + "' WITH  MOVE N'" + textoSql(nombreLogico) + "' TO N'" + textoSql(rutaMaster + NOMBRE_BASE_DATOS.Replace("\"", "_")) + ".mdf',  MOVE N'" + textoSql(nombreLogicoLog) + "' TO N'" + textoSql(rutaMaster + NOMBRE_BASE_DATOS.Replace("\"", "_")) + ".ldf',  NOUNLOAD,  REPLACE,  STATS = 10", cadenaConexion);
+            }
+            catch
+            {
+                accesoDatos.ejecutarQryPorConexion("USE master; DROP DATABASE [" + NOMBRE_BASE_DATOS.Replace("]", "]]") + "];", cadenaConexion);
+                throw;
+            }
             bool existeBase = true;
             return existeBase;
         }

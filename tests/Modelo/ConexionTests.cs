@@ -29,6 +29,30 @@ namespace Tests.Modelo
         }
 
         [Fact]
+        public void restauracion_fallida_no_deja_una_base_vacia()
+        {
+            string ruta = Conexion.RUTA_APLICACION, nombre = Conexion.NOMBRE_BASE_DATOS, cadena = Conexion.CADENA_CONEXION, version = Conexion.VERSION_MOTOR_SQLSERVER;
+            string master = new SqlConnectionStringBuilder(cadena) { InitialCatalog = "master" }.ConnectionString;
+            try
+            {
+                // No INIT.bak in the application folder: the new database can't be restored.
+                Conexion.RUTA_APLICACION = Apoyo.carpetaTemporal();
+                Conexion.NOMBRE_BASE_DATOS = "SIN_RESPALDO_" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                Conexion.CADENA_CONEXION = master;
+                Assert.False(Conexion.verificarConexion());
+                var bases = new AccesoDatos().ejecutarQryPorConexion("SELECT UPPER(name) BASE FROM sys.databases", master).Tables[0].AsEnumerable().Select(a => a.Field<string>("BASE"));
+                Assert.DoesNotContain(Conexion.NOMBRE_BASE_DATOS.ToUpper(), bases);
+            }
+            finally
+            {
+                Conexion.RUTA_APLICACION = ruta;
+                Conexion.NOMBRE_BASE_DATOS = nombre;
+                Conexion.CADENA_CONEXION = cadena;
+                Conexion.VERSION_MOTOR_SQLSERVER = version;
+            }
+        }
+
+        [Fact]
         public void login_erroneo_cae_en_la_busqueda_de_instancias_locales()
         {
             string cadena = Conexion.CADENA_CONEXION, version = Conexion.VERSION_MOTOR_SQLSERVER;
