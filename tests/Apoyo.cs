@@ -16,11 +16,11 @@ namespace Tests
             return ruta;
         }
 
-        /// <summary>Makes carpeta/nombre, valid from desde to hasta (UTC).</summary>
-        public static string crearCertificado(string carpeta, string nombre, DateTime desde, DateTime hasta)
+        /// <summary>Makes carpeta/nombre, valid from desde to hasta (UTC), for signing unless uso names other key usages.</summary>
+        public static string crearCertificado(string carpeta, string nombre, DateTime desde, DateTime hasta, string uso = "digitalSignature, nonRepudiation")
         {
             string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "certificado.sh");
-            var proceso = Process.Start(new ProcessStartInfo("bash", $"\"{script}\" \"{carpeta}\" \"{nombre}\" {CONTRASENIA} {desde:yyyyMMddHHmmss}Z {hasta:yyyyMMddHHmmss}Z") { UseShellExecute = false });
+            var proceso = Process.Start(new ProcessStartInfo("bash", $"\"{script}\" \"{carpeta}\" \"{nombre}\" {CONTRASENIA} {desde:yyyyMMddHHmmss}Z {hasta:yyyyMMddHHmmss}Z \"{uso}\"") { UseShellExecute = false });
             proceso.WaitForExit();
             if (proceso.ExitCode != 0) throw new InvalidOperationException("openssl no creó el certificado");
             return Path.Combine(carpeta, nombre);

@@ -199,7 +199,9 @@ namespace Controlador
                 string smtpAddress = clienteCorreo.servidor_email;
                 string puerto = clienteCorreo.puerto;
 
-                SmtpClient smtp = new SmtpClient(smtpAddress);
+                // The client and the message (with its attachments' files) are released at the end
+                // of each account's attempt, whether it sends or not.
+                using SmtpClient smtp = new SmtpClient(smtpAddress);
                 smtp.UseDefaultCredentials = false;
                 smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
 
@@ -226,7 +228,9 @@ namespace Controlador
                 // The timeout is in milliseconds, so 20 seconds per account attempt.
                 smtp.Timeout = 20000;
 
-                MailMessage mail = new MailMessage();
+                using MailMessage mail = new MailMessage();
+                // Mono's MailMessage.Dispose leaves the attachments' files open; they go too.
+                using AttachmentCollection adjuntos = mail.Attachments;
                 mail.Subject = asunto;
 
                 foreach (string cuenta in listaCuentasDestinos)

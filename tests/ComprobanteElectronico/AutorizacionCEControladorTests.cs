@@ -1,6 +1,12 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 using Controlador.Negocio;
 using Modelo;
@@ -62,6 +68,74 @@ namespace Tests.ComprobanteElectronico
         }
 
         [Fact]
+        public void autorizada_en_femenino_guarda_el_xml_y_la_autorizacion()
+        {
+            // The authorization service answers through a relay on this machine that gives the state as "AUTORIZADA".
+            // Mono builds ConfigurationManager.AppSettings afresh on every read from the configuration it has loaded.
+            var sistema = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var ajuste = ((Configuration)sistema.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(sistema)).AppSettings.Settings["UrlAutorizacionSriPruebas"];
+            string servicio = ajuste.Value;
+            var escucha = new TcpListener(IPAddress.Loopback, 0);
+            escucha.Start();
+            string relevo = "http://127.0.0.1:" + ((IPEndPoint)escucha.LocalEndpoint).Port + "/";
+            escucha.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add(relevo);
+            http.Start();
+            new Thread(() =>
+            {
+                while (http.IsListening)
+                {
+                    try
+                    {
+                        var ctx = http.GetContext();
+                        string cuerpo = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                        byte[] respuesta;
+                        using (var cliente = new WebClient { Encoding = Encoding.UTF8 })
+                        {
+                            cliente.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+                            respuesta = Encoding.UTF8.GetBytes(cliente.UploadString(servicio, cuerpo).Replace("<estado>AUTORIZADO</estado>", "<estado>AUTORIZADA</estado>"));
+                        }
+                        ctx.Response.OutputStream.Write(respuesta, 0, respuesta.Length);
+                        ctx.Response.Close();
+                    }
+                    catch (Exception) { }
+                }
+            }) { IsBackground = true }.Start();
+            ajuste.Value = relevo;
+            try
+            {
+                using var datos = new DatosCE();
+                long id = datos.transaccion("200", DatosCE.secuencia());
+                Action<string> comprobar = estado =>
+                {
+                    var fila = DatosCE.autorizacion("200", id);
+                    Assert.Equal(estado, fila.gen_catalogo_general_estado_comprobante.nemonico);
+                    Assert.Equal(fila.clave_acceso, fila.numero_autorizacion);
+                    Assert.Equal(fila.clave_acceso + ".xml", Path.GetFileName(Directory.GetFiles(datos.final).Single()));
+                };
+                // Sent, then queried after one second.
+                Assert.Contains(datos.autorizar("200", id), a => a.Texto == "Estado" && a.Valor == "AUTORIZADA");
+                comprobar("AUT");
+
+                // A record left in RECP is queried again on the next call.
+                var controlador = new AutorizacionCEControlador();
+                controlador.obtenerPorIdTipoTransaccionPorIdReferencia(DatosCE.autorizacion("200", id).id_tipo_transaccion, (int)id);
+                controlador.ceAutorizacion.id_estado_comprobante = datos.estados.Single(a => a.nemonico == "RECP").id_catalogo_general;
+                controlador.ceAutorizacion.numero_autorizacion = string.Empty;
+                Assert.True(controlador.persistir(), controlador.mensaje);
+                File.Delete(Directory.GetFiles(datos.final).Single());
+                datos.autorizar("200", id);
+                comprobar("AUT");
+            }
+            finally
+            {
+                ajuste.Value = servicio;
+                http.Close();
+            }
+        }
+
+        [Fact]
         public void xml_de_factura_infotributaria_clave_e_impuestos_agrupados()
         {
             using var datos = new DatosCE();
@@ -93,13 +167,12 @@ namespace Tests.ComprobanteElectronico
         public void generacion_incompleta_deja_generado_con_los_motivos()
         {
             using var datos = new DatosCE();
-            Action<inv_transaccion> sinValor = t => { foreach (var linea in t.inv_detalle_transaccion) linea.valor_total = 0; };
             long idFormaPago = DatosCE.formaPagoSinCodigoSri();
             var casos = new[] {
                 (datos.transaccion("200", DatosCE.secuencia(), null, t => t.inv_detalle_transaccion.Clear()), "NO SE HA ENCONTRADO NINGUN DETALLE EN EL DOCUMENTO"),
-                // Every failed check is reported, one a line.
-                (datos.transaccion("200", null, null, t => { sinValor(t); t.gen_detalle_pago.Clear(); }), "NO SE HA ENCONTRADO LA SECUENCIA DEL DOCUMENTO\nNO HA ESPECIFICADO LA(S) FORMA(S) DE PAGO"),
-                (datos.transaccion("200", DatosCE.secuencia(), null, t => { sinValor(t); t.gen_detalle_pago.Single().id_forma_pago_empresa = idFormaPago; }), "LA(S) FORMA(S) DE PAGO NO ESTA(N) CONFIGURADA(S) CON EL (LOS) CODIGO(S) DEL SRI") };
+                // Every failed check is reported, one a line; an invoice with value needs its payments.
+                (datos.transaccion("200", null, null, t => t.gen_detalle_pago.Clear()), "NO SE HA ENCONTRADO LA SECUENCIA DEL DOCUMENTO\nNO HA ESPECIFICADO LA(S) FORMA(S) DE PAGO"),
+                (datos.transaccion("200", DatosCE.secuencia(), null, t => t.gen_detalle_pago.Single().id_forma_pago_empresa = idFormaPago), "LA(S) FORMA(S) DE PAGO NO ESTA(N) CONFIGURADA(S) CON EL (LOS) CODIGO(S) DEL SRI") };
             foreach (var (id, motivo) in casos)
             {
                 var controlador = new AutorizacionCEControlador();

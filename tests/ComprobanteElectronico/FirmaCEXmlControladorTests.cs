@@ -74,6 +74,10 @@ namespace Tests.ComprobanteElectronico
 
             Assert.False(firma.validarVigenciaCertificado(vigente, "otra", out desde, out hasta, out mensaje));
             Assert.NotEqual(string.Empty, mensaje);
+
+            // A store with no signing certificate has none that is valid.
+            string cifrado = Apoyo.crearCertificado(carpeta, "cifrado.p12", hoy.AddDays(-10), hoy.AddDays(200), "keyEncipherment");
+            Assert.False(firma.validarVigenciaCertificado(cifrado, Apoyo.CONTRASENIA, out desde, out hasta, out mensaje));
         }
     }
 }

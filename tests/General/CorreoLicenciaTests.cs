@@ -62,6 +62,8 @@ namespace Tests.General
                 Assert.Contains("Hola <b>Ana</b><br/><p>", mensaje);
                 Assert.Contains("factura.txt", mensaje);
                 Assert.DoesNotContain("existe.pdf", mensaje);
+                // The attached file is released once the mail is sent.
+                using (File.Open(adjunto, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
             }
         }
 

@@ -86,6 +86,8 @@ namespace Tests.General
             Datos.tercero(idEmpresa, null, hoy.AddYears(-20));
             Datos.tercero(idEmpresa, "", hoy.AddYears(-22));
             Datos.tercero(idEmpresa, "sinfecha@ejemplo.example", null);
+            // Born on 29 February: in a year without one, the query still answers.
+            Datos.tercero(idEmpresa, "bisiesto@ejemplo.example", new DateTime(2000, 2, 29));
             Datos.tercero(Datos.empresa().id_empresa, "otra@ejemplo.example", hoy.AddYears(-35));
 
             var lista = new TerceroControlador().listarPorFechaNacimientoActualPorIdEmpresa(idEmpresa);

@@ -52,6 +52,22 @@ namespace Tests.Negocio
         }
 
         [Fact]
+        public void comprobante_con_ice_y_linea_sin_impuesto_suma_cada_linea_una_vez()
+        {
+            // The first line also carries ICE; a third line has no tax row.
+            var factura = Datos.transaccion("200", DateTime.Today, cliente, dosLineas().Concat(new[] { new Datos.Linea { item = item, cantidad = 1, precio = 2m } }).ToArray());
+            var lineas = factura.inv_detalle_transaccion.ToList();
+            lineas[0].inv_detalle_transaccion_impuesto.Add(new inv_detalle_transaccion_impuesto { fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_impuesto_o_recargo = Datos.catalogoSri("PRCICE", a => true).id_catalogo_sri, valor_total_impuesto_o_recargo = 1m });
+            lineas[2].inv_detalle_transaccion_impuesto.Clear();
+            lineas[2].valor_total = 2m;
+            var controlador = new TransaccionControlador { invTransaccion = factura };
+            Assert.True(controlador.persistir(), controlador.mensaje);
+            Datos.autorizar(factura, "AUT", Datos.unico(9) + new string('3', 40));
+            DataRow fila = new ReportesControlador().comprobanteElectronico(factura.id_transaccion).Rows[0];
+            Assert.Equal(new[] { 27m, 20m, 5m, 27m, 3m, 1m, 30m }, new[] { "SUBTOTAL", "SUBTOTAL12", "SUBTOTAL0", "SUBTOTALSINIMPUESTOS", "IVA", "ICE", "VALORTOTAL" }.Select(a => Convert.ToDecimal(fila[a])));
+        }
+
+        [Fact]
         public void formas_de_pago_del_comprobante()
         {
             var factura = Datos.transaccion("200", DateTime.Today, cliente, dosLineas(), "CRR", ("TCR", 8m), ("CRE", 20m), ("EFE", 99m));
@@ -67,7 +83,8 @@ namespace Tests.Negocio
         [Fact]
         public void ventas_del_mes()
         {
-            var factura = Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas());
+            // Late on the month's last day.
+            var factura = Datos.crearTransaccion("200", hasta.Date.AddHours(23).AddMinutes(59).AddSeconds(30), cliente, dosLineas());
             DataTable tabla = new ReportesControlador().listarVentas(desde, hasta);
             DataRow fila = tabla.Rows.Cast<DataRow>().Single(a => a["NUMERODOCUMENTO"].Equals(factura.numero_transaccion));
             Assert.Equal("001-001-" + factura.secuencia_sri, fila["NUMERODOCUMENTOFISICO"]);
@@ -81,7 +98,8 @@ namespace Tests.Negocio
             decimal total() => new ReportesControlador().listarResumenVentas(desde, hasta).Rows.Cast<DataRow>().Where(a => Convert.ToInt32(a["ANIO"]) == desde.Year).Sum(a => Convert.ToDecimal(a["VALORTOTAL"]));
             decimal antes = total();
             Datos.crearTransaccion("200", DateTime.Today, cliente, dosLineas());
-            Assert.Equal(antes + 28m, total());
+            Datos.crearTransaccion("200", hasta.Date.AddHours(10), cliente, dosLineas());
+            Assert.Equal(antes + 56m, total());
             DataRow fila = new ReportesControlador().listarResumenVentas(desde, hasta).Rows.Cast<DataRow>().Single(a => Convert.ToInt32(a["ANIO"]) == desde.Year);
             // The Spanish server's month name, as DATENAME gives it: "Enero" … "Diciembre".
             string mes = new System.Globalization.CultureInfo("es-ES").DateTimeFormat.GetMonthName(desde.Month);
@@ -133,7 +151,7 @@ namespace Tests.Negocio
             // A '+' document subtracts and shows the document it refers to.
             DataRow filaNota = filas.Single(a => a["NUMERODOCUMENTO"].Equals(nota.numero_transaccion + nota.secuencia_sri));
             Assert.Equal("001-002-000000123", filaNota["NUMERODOCUMENTOFISICO"]);
-            Assert.Equal(new[] { -25m, -25m, -28m }, new[] { "VALORBRUTO", "VALORNETO", "VALORTOTAL" }.Select(a => Convert.ToDecimal(filaNota[a])));
+            Assert.Equal(new[] { -25m, -25m, -3m, -5m, -20m, -28m }, new[] { "VALORBRUTO", "VALORNETO", "VALORIVA", "VALORTAR0", "VALORTAR12", "VALORTOTAL" }.Select(a => Convert.ToDecimal(filaNota[a])));
         }
     }
 }

@@ -93,6 +93,9 @@ namespace Tests.Negocio
             var controlador = new TransaccionControlador { invTransaccion = mala };
             Assert.False(controlador.persistir());
             Assert.False(string.IsNullOrEmpty(controlador.mensaje));
+            // The failed one is not retried: the same controller saves the next one.
+            controlador.invTransaccion = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
+            Assert.True(controlador.persistir(), controlador.mensaje);
 
             var buena = Datos.transaccion("200", DateTime.Now, cliente, dosLineas());
             var masivo = new TransaccionControlador();
@@ -127,6 +130,8 @@ namespace Tests.Negocio
             Assert.Equal(3, listar("200", DateTime.Today.AddDays(-11), nombre).Length);
             Assert.Equal(notaCredito.id_transaccion, Convert.ToInt64(listar("202", DateTime.Today.AddDays(-1), nombre).Single()["ID"]));
             Assert.Single(listar("200", DateTime.Today.AddDays(-1), cerrada.secuencia_sri));
+            // The end date's day counts whole: 9:00 today is in a range ending today.
+            Assert.Single(new TransaccionControlador().listarPorCodigoTransaccionPorRangoFechasPorFiltro("200", DateTime.Today, DateTime.Today, cerrada.secuencia_sri).Rows);
             Assert.Contains(listar("200", DateTime.Today.AddDays(-1), null), a => Convert.ToInt64(a["ID"]) == cerrada.id_transaccion);
             Assert.Empty(listar("200' OR '1'='1", DateTime.Today.AddDays(-1), null));
         }

@@ -171,6 +171,11 @@ namespace Controlador.ComprobanteElectronico
                         vigente = false;//en caso de que falte menos de un mes para la fecha hasta, el certificado se considera no vigente
                     }
                 }
+                else
+                {
+                    // A store without exactly one signing certificate has none to be valid.
+                    vigente = false;
+                }
             }
             catch (Exception ex)
             {

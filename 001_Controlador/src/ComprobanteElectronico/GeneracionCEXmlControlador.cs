@@ -105,8 +105,10 @@ namespace Controlador.ComprobanteElectronico
                     respuesta = false;
                 }
 
-                //verificar que exista la forma de pago en el documento cuando ningun detalle tiene valor total
-                if (!listaDetalle.Any(a => !a.valor_total.Value.Equals(decimal.Zero)))
+                //verificar que exista la forma de pago en el documento cuando algun detalle tiene valor total,
+                //en los comprobantes que llevan el bloque de pagos (factura y liquidacion de compra)
+                if ((listaDetalle.FirstOrDefault().inv_transaccion.gen_tipo_transaccion.codigo.Equals("200") || listaDetalle.FirstOrDefault().inv_transaccion.gen_tipo_transaccion.codigo.Equals("111"))
+                    && listaDetalle.Any(a => !a.valor_total.Value.Equals(decimal.Zero)))
                 {
                     if (!listaDetalle.FirstOrDefault().inv_transaccion.gen_detalle_pago.Any(a => !a.borrado))
                     {
@@ -183,7 +185,7 @@ namespace Controlador.ComprobanteElectronico
                 #region GENERAR EL ARCHIVO XML EN FORMA LOCAL
 
                 // generar el archivo xml en local
-                XmlTextWriter writter = new XmlTextWriter(ruta + claveAcceso + ".xml", Encoding.UTF8);
+                using XmlTextWriter writter = new XmlTextWriter(ruta + claveAcceso + ".xml", Encoding.UTF8);
 
                 //etiqueta raíz del comprobante: 
                 writter.WriteStartDocument(true);
@@ -769,8 +771,8 @@ namespace Controlador.ComprobanteElectronico
 
                 writter.WriteEndElement();
 
-                // Close flushes and releases the file. An exception before this point leaves the
-                // file handle open and the file incomplete.
+                // Close flushes and releases the file; an exception before this point still releases
+                // it when the writer is disposed, leaving the file incomplete.
                 writter.Close(); // cierre del archivo
             }
             // false means validation failed and mensaje holds the reasons. true means the file was

@@ -92,10 +92,10 @@ namespace Controlador.General
             StringBuilder qry = new StringBuilder();
             qry.Append(" SELECT p.*");
             qry.Append(" FROM gen_tercero p");
-            // Rebuilds the birth date as day/month in the current year and compares it with today.
-            // The string-to-date conversion depends on the server's date format.
-            qry.Append(" WHERE CONVERT(DATE, CONVERT(VARCHAR, DAY(p.fecha_nacimiento)) + '/' + CONVERT(VARCHAR, MONTH(p.fecha_nacimiento)) + '/' + CONVERT(VARCHAR, YEAR(GETDATE())))");
-            qry.Append(" = CONVERT(DATE, GETDATE())");
+            // Compares the birth date's day and month with today's, with no date built from text
+            // (a 29 February in a year without one would fail the whole query).
+            qry.Append(" WHERE DAY(p.fecha_nacimiento) = DAY(GETDATE())");
+            qry.Append(" AND MONTH(p.fecha_nacimiento) = MONTH(GETDATE())");
             qry.Append(" AND EXISTS(SELECT '' FROM gen_empresa_tercero e WHERE e.id_tercero = p.id_tercero AND e.id_empresa = " + idEmpresa.ToString() + ")");
             // Only terceros with at least one non-empty email address are returned.
             qry.Append(" AND(ISNULL(p.email, '') <> '' OR ISNULL(p.email_alterno, '') <> '')");

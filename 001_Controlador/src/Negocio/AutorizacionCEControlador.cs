@@ -124,7 +124,7 @@ namespace Controlador.Negocio
 
                     autorizacionCEControlador.ceAutorizacion.id_estado_comprobante = entidadCatalogoGeneral.id_catalogo_general;
 
-                    if (listaResultado.Any(a => a.Texto.Equals("Estado") && a.Valor.Equals("AUTORIZADO")))
+                    if (listaResultado.Any(a => a.Texto.Equals("Estado") && (a.Valor.Equals("AUTORIZADO") || a.Valor.Equals("AUTORIZADA"))))
                     {
                         string rutaFinalXML = rutaFinal + claveAcceso + ".xml";
                         File.WriteAllText(rutaFinalXML, listaResultado.First(a => a.Texto.Equals("DocumentoXML")).Valor, Encoding.UTF8);
@@ -314,7 +314,7 @@ namespace Controlador.Negocio
                         // On authorization the XML returned by the service is written to the final
                         // folder under the access key, and the temporary copy is removed so only
                         // the authorized file remains.
-                        if (listaResultado.Any(a => a.Texto.Equals("Estado") && a.Valor.Equals("AUTORIZADO")))
+                        if (listaResultado.Any(a => a.Texto.Equals("Estado") && (a.Valor.Equals("AUTORIZADO") || a.Valor.Equals("AUTORIZADA"))))
                         {
                             string rutaFinalXML = rutaFinal + "\\" + claveAcceso + ".xml";
                             File.WriteAllText(rutaFinalXML, listaResultado.First(a => a.Texto.Equals("DocumentoXML")).Valor, Encoding.UTF8);

@@ -37,20 +37,22 @@ namespace Controlador.Negocio
             strBuilder.Append(" , SUM(d.precio_total) SUBTOTAL, SUM(CASE WHEN s.valor <> '0' THEN d.precio_total_neto ELSE 0 END) SUBTOTAL12");
             strBuilder.Append(" , SUM(CASE WHEN s.valor = '0' THEN d.precio_total_neto ELSE 0 END) SUBTOTAL0, 0.00 SUBTOTALNOOBJIVA");
             strBuilder.Append(" , SUM(d.precio_total_neto) SUBTOTALSINIMPUESTOS, 0.00 SUBTOTALEXCENTOIVA, SUM(d.descuento_total) DESCUENTO");
-            strBuilder.Append(" , SUM(CASE WHEN p.nemonico = 'PRCICE' THEN i.valor_total_impuesto_o_recargo ELSE 0 END) ICE");
+            // ICE is summed apart, so a line that also carries ICE is counted once in the sums
+            // above.
+            strBuilder.Append(" , (SELECT ISNULL(SUM(ic.valor_total_impuesto_o_recargo), 0) FROM inv_detalle_transaccion dc INNER JOIN inv_detalle_transaccion_impuesto ic ON dc.id_detalle_transaccion = ic.id_detalle_transaccion");
+            strBuilder.Append(" INNER JOIN gen_catalogo_sri sc ON ic.id_impuesto_o_recargo = sc.id_catalogo_sri INNER JOIN gen_catalogo_sri pc ON sc.id_catalogo_sri_padre = pc.id_catalogo_sri");
+            strBuilder.Append(" WHERE dc.borrado = 0 AND ic.borrado = 0 AND pc.nemonico = 'PRCICE' AND dc.id_transaccion = @idTransaccion) ICE");
             strBuilder.Append(" , SUM(CASE WHEN p.nemonico = 'PRCIVA' THEN i.valor_total_impuesto_o_recargo ELSE 0 END) IVA");
             strBuilder.Append(" , 0.00 IRBPNR, 0.00 PROPINA, SUM(d.valor_total) VALORTOTAL");
             strBuilder.Append(" INTO #TOTALES");
             strBuilder.Append(" FROM inv_detalle_transaccion d");
-            // The parenthesised join makes the tax row, its rate and its parent category a single
-            // unit that is left-joined to the detail.
+            // The parenthesised join makes the line's live IVA row, its rate and its parent
+            // category a single unit that is left-joined to the detail, so each line counts once
+            // and a line with no tax row stays in the totals.
             strBuilder.Append(" LEFT JOIN(inv_detalle_transaccion_impuesto i INNER JOIN gen_catalogo_sri s ON i.id_impuesto_o_recargo = s.id_catalogo_sri");
             strBuilder.Append(" INNER JOIN gen_catalogo_sri p ON s.id_catalogo_sri_padre = p.id_catalogo_sri");
-            strBuilder.Append(" ) ON d.id_detalle_transaccion = i.id_detalle_transaccion");
-            // The filter i.borrado = 0 sits in WHERE, not in the ON clause. A detail line with no
-            // tax row therefore drops out of the totals, which turns the left join into an inner
-            // one in effect.
-            strBuilder.Append(" WHERE d.borrado = 0 AND i.borrado = 0 AND d.id_transaccion = @idTransaccion");
+            strBuilder.Append(" ) ON d.id_detalle_transaccion = i.id_detalle_transaccion AND i.borrado = 0 AND p.nemonico = 'PRCIVA'");
+            strBuilder.Append(" WHERE d.borrado = 0 AND d.id_transaccion = @idTransaccion");
             // Grouping by transaction gives #TOTALES at most one row per receipt. If no line
             // qualifies there is no row, and the inner join below then returns an empty table.
             strBuilder.Append(" GROUP BY d.id_transaccion");
@@ -130,9 +132,9 @@ namespace Controlador.Negocio
             strBuilder.Append(" c.nombre FORMAPAGO, SUM(d.valor_pago) VALOR");
             // Catalog code '20' is forced to a term of 0 even when its payment method has credit
             // days.
-            strBuilder.Append(" , SUM(CASE WHEN c.codigo = '20' THEN 0");
-            // Credit days are summed per payment name, so two payments of the same credit method
-            // on one receipt add their terms together. For example, 30 and 30 give PLAZO 60.
+            strBuilder.Append(" , MAX(CASE WHEN c.codigo = '20' THEN 0");
+            // Two payments of the same credit method on one receipt keep its term: 30 and 30
+            // give PLAZO 30.
             strBuilder.Append(" ELSE fp.dias_credito");
             strBuilder.Append(" END)");
             strBuilder.Append(" PLAZO, 'DÍAS' TIEMPO");
@@ -176,10 +178,10 @@ namespace Controlador.Negocio
             // DATEFORMAT dmy is set, but the literals below use yyyy-MM-dd. SQL Server reads that
             // ISO form the same way under dmy when the target is DATETIME2.
             strBuilder.Append(" SET DATEFORMAT dmy;");
-            // Only the date part is kept, so @fechaHasta is midnight. Rows whose fecha_transaccion
-            // carries a later time on the last day fall outside BETWEEN.
+            // Only the date part is kept; @fechaHasta is the midnight after the last day, so rows
+            // at any time of that day are inside the range.
             strBuilder.Append(" DECLARE @fechaDesde DATETIME2 = '" + fechaDesde.ToString("yyyy-MM-dd") + "'");
-            strBuilder.Append(" DECLARE @fechaHasta DATETIME2 = '" + fechaHasta.ToString("yyyy-MM-dd") + "'");
+            strBuilder.Append(" DECLARE @fechaHasta DATETIME2 = '" + fechaHasta.AddDays(1).ToString("yyyy-MM-dd") + "'");
             // Two blocks are unioned: annulled documents ('ANU') with all amounts forced to 0, so
             // they still appear in the listing, and closed documents ('CRR') with their summed
             // amounts.
@@ -212,7 +214,7 @@ namespace Controlador.Negocio
             strBuilder.Append(" LEFT JOIN gen_catalogo_sri td ON a.id_tipo_documento_sri = td.id_catalogo_sri");
             // The annulled block takes codes 200, 202, 208 and 220. The closed block below also
             // takes 201 and 211.
-            strBuilder.Append(" WHERE t.codigo IN('200', '202', '208', '220') AND a.fecha_transaccion BETWEEN @fechaDesde AND @fechaHasta");
+            strBuilder.Append(" WHERE t.codigo IN('200', '202', '208', '220') AND a.fecha_transaccion >= @fechaDesde AND a.fecha_transaccion < @fechaHasta");
             strBuilder.Append(" AND e.nemonico IN('ANU')");
             strBuilder.Append(" UNION ALL");
             strBuilder.Append(" SELECT tc.nombre MODULO, a.fecha_transaccion FECHADOCUMENTO, a.numero_transaccion + CASE WHEN t.signo = '-' THEN '' ELSE ISNULL(a.secuencia_sri, '') END NUMERODOCUMENTO");
@@ -229,12 +231,12 @@ namespace Controlador.Negocio
             strBuilder.Append(" ,");
             // The tax and rate-split figures come from correlated subqueries per transaction. The
             // outer join to detail lines would otherwise multiply each tax row by the number of
-            // lines.
-            strBuilder.Append(" (SELECT SUM(i1.valor_total_impuesto_o_recargo) FROM inv_detalle_transaccion b1");
+            // lines. Like the sums above, they are negated for sign '+'.
+            strBuilder.Append(" CASE WHEN t.signo = '+' THEN -1 ELSE 1 END * (SELECT SUM(i1.valor_total_impuesto_o_recargo) FROM inv_detalle_transaccion b1");
             strBuilder.Append(" INNER JOIN inv_detalle_transaccion_impuesto i1 ON b1.id_detalle_transaccion = i1.id_detalle_transaccion");
             strBuilder.Append(" WHERE b1.borrado = 0 AND i1.borrado = 0 AND b1.id_transaccion = a.id_transaccion)");
             strBuilder.Append(" VALORIVA,");
-            strBuilder.Append(" (SELECT SUM(b1.precio_total_neto)");
+            strBuilder.Append(" CASE WHEN t.signo = '+' THEN -1 ELSE 1 END * (SELECT SUM(b1.precio_total_neto)");
             strBuilder.Append(" FROM inv_detalle_transaccion b1");
             strBuilder.Append(" INNER JOIN inv_detalle_transaccion_impuesto i1 ON b1.id_detalle_transaccion = i1.id_detalle_transaccion");
             strBuilder.Append(" INNER JOIN gen_catalogo_sri c1 ON i1.id_impuesto_o_recargo = c1.id_catalogo_sri");
@@ -243,7 +245,7 @@ namespace Controlador.Negocio
             // the receipt query. A non-numeric rate value makes the whole query fail.
             strBuilder.Append(" AND CONVERT(DECIMAL, c1.valor) = 0)");
             strBuilder.Append(" VALORTAR0,");
-            strBuilder.Append(" (SELECT SUM(b1.precio_total_neto)");
+            strBuilder.Append(" CASE WHEN t.signo = '+' THEN -1 ELSE 1 END * (SELECT SUM(b1.precio_total_neto)");
             strBuilder.Append(" FROM inv_detalle_transaccion b1");
             strBuilder.Append(" INNER JOIN inv_detalle_transaccion_impuesto i1 ON b1.id_detalle_transaccion = i1.id_detalle_transaccion");
             strBuilder.Append(" INNER JOIN gen_catalogo_sri c1 ON i1.id_impuesto_o_recargo = c1.id_catalogo_sri");
@@ -261,7 +263,7 @@ namespace Controlador.Negocio
             strBuilder.Append(" LEFT JOIN gen_catalogo_sri ts ON a.id_tipo_sustento_sri = ts.id_catalogo_sri");
             strBuilder.Append(" LEFT JOIN gen_catalogo_sri td ON a.id_tipo_documento_sri = td.id_catalogo_sri");
             strBuilder.Append(" WHERE t.codigo IN('200', '201', '211', '202', '208', '220')");
-            strBuilder.Append(" AND a.fecha_transaccion BETWEEN @fechaDesde AND @fechaHasta");
+            strBuilder.Append(" AND a.fecha_transaccion >= @fechaDesde AND a.fecha_transaccion < @fechaHasta");
             // Zero-quantity lines are excluded from the amounts, and a transaction whose lines are
             // all zero quantity disappears from the listing.
             strBuilder.Append(" AND b.cantidad <> 0 AND e.nemonico IN('CRR')");
@@ -320,7 +322,7 @@ namespace Controlador.Negocio
                 strBuilder.Append(" INNER JOIN gen_catalogo_general e ON a.id_estado = e.id_catalogo_general");
                 strBuilder.Append(" INNER JOIN inv_detalle_transaccion b ON a.id_transaccion = b.id_transaccion");
                 strBuilder.Append(" WHERE t.codigo IN('200', '211', '202') AND");
-                strBuilder.Append(" a.fecha_transaccion BETWEEN CONVERT(DATETIME2, '" + fechaDesde.ToString("yyyy-MM-dd") + "') AND CONVERT(DATETIME2, '" + fechaHasta.ToString("yyyy-MM-dd") + "')");
+                strBuilder.Append(" a.fecha_transaccion >= CONVERT(DATETIME2, '" + fechaDesde.ToString("yyyy-MM-dd") + "') AND a.fecha_transaccion < CONVERT(DATETIME2, '" + fechaHasta.AddDays(1).ToString("yyyy-MM-dd") + "')");
                 strBuilder.Append(" AND b.cantidad <> 0 AND e.nemonico IN('CRR')");
                 // Rows are grouped per transaction date and sign inside each year; the outer query
                 // then adds them up per month.

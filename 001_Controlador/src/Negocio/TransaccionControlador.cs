@@ -57,9 +57,11 @@ namespace Controlador.Negocio
             }
             catch (Exception EE)
             {
-                // On failure only the message is kept in mensaje and false is returned. The failed
-                // entities stay in the context and are retried on the next SaveChanges.
+                // On failure the message is kept in mensaje and false is returned. The entities it
+                // failed to add leave the context, so a later save does not retry them; an entity
+                // still with id 0 is added again by the next persistir.
                 mensaje = EE.Message;
+                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == System.Data.Entity.EntityState.Added).ToList()) entrada.State = System.Data.Entity.EntityState.Detached;
                 respuesta = false;
             }
             return respuesta;
@@ -82,6 +84,7 @@ namespace Controlador.Negocio
             catch (Exception EE)
             {
                 mensaje = EE.Message;
+                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == System.Data.Entity.EntityState.Added).ToList()) entrada.State = System.Data.Entity.EntityState.Detached;
                 respuesta = false;
             }
             return respuesta;
@@ -120,10 +123,10 @@ namespace Controlador.Negocio
         {
             StringBuilder strBuilder = new StringBuilder();
             strBuilder.Append(" SET DATEFORMAT dmy;");
-            // Only the date part is kept, so transactions timed later on the fechaHasta day are
-            // outside the BETWEEN range.
+            // Only the date part is kept; @fechaHasta is the midnight after that day, so
+            // transactions at any time of the fechaHasta day are inside the range.
             strBuilder.Append(" DECLARE @fechaDesde DATETIME2 = '" + fechaDesde.ToString("yyyy-MM-dd") + "'");
-            strBuilder.Append(" DECLARE @fechaHasta DATETIME2 = '" + fechaHasta.ToString("yyyy-MM-dd") + "'");
+            strBuilder.Append(" DECLARE @fechaHasta DATETIME2 = '" + fechaHasta.AddDays(1).ToString("yyyy-MM-dd") + "'");
             strBuilder.Append(" SELECT");
             strBuilder.Append(" a.id_transaccion ID, a.numero_transaccion DOCUMENTO, a.codigo_establecimiento_sri + '-' + a.codigo_punto_emision_sri + '-' + a.secuencia_sri FACTURA");
             strBuilder.Append(" , a.fecha_transaccion FECHA, a.numero_identificacion IDENTIFICACIÓN, a.nombre_comercial[NOMBRE COMERCIAL], a.razon_social[RAZÓN SOCIAL]");
@@ -132,9 +135,9 @@ namespace Controlador.Negocio
             strBuilder.Append(" , CONVERT(BIT, CASE WHEN e.nemonico = 'ABI' THEN 0 ELSE 1 END)  CERRADO");
             strBuilder.Append(" FROM gen_tipo_transaccion tt INNER JOIN inv_transaccion a ON tt.id_tipo_transaccion = a.id_tipo_transaccion");
             strBuilder.Append(" INNER JOIN gen_catalogo_general e ON a.id_estado = e.id_catalogo_general");
-            // b.borrado = 0 in WHERE also removes transactions with no detail lines, so the LEFT
-            // JOIN behaves as an inner one here.
-            strBuilder.Append(" LEFT JOIN inv_detalle_transaccion b ON a.id_transaccion = b.id_transaccion");
+            // Deleted lines are left out in the join itself, so a transaction with no live lines
+            // is still listed.
+            strBuilder.Append(" LEFT JOIN inv_detalle_transaccion b ON a.id_transaccion = b.id_transaccion AND b.borrado = 0");
             // The status comes from the authorisation row, if one exists. Without one, ESTADO
             // COMPROBANTE is NULL and the transaction is still listed.
             strBuilder.Append(" LEFT JOIN(ce_autorizacion r INNER JOIN gen_catalogo_general ec ON r.id_estado_comprobante = ec.id_catalogo_general)");
@@ -142,8 +145,8 @@ namespace Controlador.Negocio
             // Quotes are doubled so the code stays inside its literal, and a null code becomes an
             // empty string.
             strBuilder.Append(" WHERE tt.codigo = '" + (codigoTransaccion ?? string.Empty).Replace("'", "''") + "' AND");
-            strBuilder.Append(" a.borrado = 0 AND b.borrado = 0");
-            strBuilder.Append(" AND a.fecha_transaccion BETWEEN @fechaDesde AND  @fechaHasta");
+            strBuilder.Append(" a.borrado = 0");
+            strBuilder.Append(" AND a.fecha_transaccion >= @fechaDesde AND a.fecha_transaccion < @fechaHasta");
             // A null or empty filter adds no condition, so every transaction of the type within
             // the range is listed.
             if (!string.IsNullOrEmpty(filtro))
