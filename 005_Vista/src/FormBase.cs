@@ -311,8 +311,11 @@ namespace Vista
                     {
                         // Menu icons are loaded from resources\images\iconosMenu under the
                         // application path. They are resized to 32x32 for orb and drop-down items
-                        // and 16x16 for plain buttons.
-                        rbnBtn.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + reg.RUTA), 32, 32);
+                        // and 16x16 for plain buttons; the file's image is released once resized.
+                        using (Image icono = Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + reg.RUTA))
+                        {
+                            rbnBtn.SmallImage = controlador.redimensionarImagen(icono, 32, 32);
+                        }
                     }
                     if (reg.INDAGRUPAMIENTO)
                     {
@@ -323,7 +326,7 @@ namespace Vista
                         rbSeparator.Text = "Acciones";
                         rbnBtn.DropDownItems.Add(rbSeparator);
 
-                        foreach (Dto.General.MenuDto regHijo in lstMenu.Where(a => a.PADREID.Value.Equals(reg.MENUID)).ToList())
+                        foreach (Dto.General.MenuDto regHijo in lstMenu.Where(a => a.PADREID == reg.MENUID).ToList())
                         {
                             RibbonDescriptionMenuItem rbnBtnDescriptionMenuItem = new RibbonDescriptionMenuItem();
                             rbnBtnDescriptionMenuItem.Text = regHijo.NOMBRE;
@@ -331,7 +334,10 @@ namespace Vista
                             rbnBtnDescriptionMenuItem.Tag = regHijo;
                             if (!string.IsNullOrEmpty(regHijo.RUTA))
                             {
-                                rbnBtnDescriptionMenuItem.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regHijo.RUTA), 32, 32);
+                                using (Image icono = Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regHijo.RUTA))
+                                {
+                                    rbnBtnDescriptionMenuItem.SmallImage = controlador.redimensionarImagen(icono, 32, 32);
+                                }
                             }
                             rbnBtnDescriptionMenuItem.Click += ribbonDescriptionMenuItem_Click;
 
@@ -355,7 +361,7 @@ namespace Vista
 
             // Each level-1 entry except ADMINISTRACIÓN becomes a tab, its children become panels,
             // and their children become buttons. This part is outside the try, so a failure here
-            // propagates out of Load.
+            // propagates out of Load; an entry without a parent id is nobody's child.
             foreach (Dto.General.MenuDto reg in listaMenu.Where(a => a.NIVEL.Value.Equals((short)1) && !a.NOMBRE.Equals("ADMINISTRACIÓN")).ToList())
             {
                 RibbonTab rbnTb = new RibbonTab();
@@ -365,13 +371,13 @@ namespace Vista
 
                 ribbon.Tabs.Add(rbnTb);
 
-                foreach (Dto.General.MenuDto regn in listaMenu.Where(a => a.PADREID.Value.Equals(reg.MENUID)).ToList())
+                foreach (Dto.General.MenuDto regn in listaMenu.Where(a => a.PADREID == reg.MENUID).ToList())
                 {
                     RibbonPanel rbnPnl = new RibbonPanel();
                     rbnPnl.Name = regn.NOMBRE;
                     rbnPnl.Text = regn.NOMBRE;
 
-                    foreach (Dto.General.MenuDto regnp in listaMenu.Where(a => a.PADREID.Value.Equals(regn.MENUID)).ToList())
+                    foreach (Dto.General.MenuDto regnp in listaMenu.Where(a => a.PADREID == regn.MENUID).ToList())
                     {
                         RibbonButton rbnBtn = new RibbonButton();
                         rbnBtn.Name = regnp.NOMBRE;
@@ -382,7 +388,10 @@ namespace Vista
                         {
                             if (!string.IsNullOrEmpty(regnp.RUTA))
                             {
-                                rbnBtn.LargeImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regnp.RUTA), 32, 32);
+                                using (Image icono = Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regnp.RUTA))
+                                {
+                                    rbnBtn.LargeImage = controlador.redimensionarImagen(icono, 32, 32);
+                                }
                             }
                             rbnBtn.MinSizeMode = RibbonElementSizeMode.Medium;
                             rbnBtn.Style = RibbonButtonStyle.DropDown;
@@ -396,7 +405,10 @@ namespace Vista
                         {
                             if(regnp.RUTA!=null)
                             {
-                                rbnBtn.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regnp.RUTA), 16, 16);
+                                using (Image icono = Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + regnp.RUTA))
+                                {
+                                    rbnBtn.SmallImage = controlador.redimensionarImagen(icono, 16, 16);
+                                }
                             }
                             rbnBtn.Tag = regnp;
                             rbnBtn.MaxSizeMode = RibbonElementSizeMode.Compact;
@@ -434,7 +446,10 @@ namespace Vista
 
                 if (reg.RUTA != null)
                 {
-                    rbnBtnDM.SmallImage = controlador.redimensionarImagen(Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + reg.RUTA), 16, 16);
+                    using (Image icono = Image.FromFile(Conexion.RUTA_APLICACION + "resources\\images\\iconosMenu\\" + reg.RUTA))
+                    {
+                        rbnBtnDM.SmallImage = controlador.redimensionarImagen(icono, 16, 16);
+                    }
                 }
 
                 if (reg.INDAGRUPAMIENTO)
@@ -640,7 +655,7 @@ namespace Vista
                                                  + aux.razon_social + "<br/><br/>"
                                                  + "Felicidades por tu cumpleaños, que tus deseos se cumplan y que la vida te regale muchos momentos de felicidad" + "<br/><br/>"
                                                  + "Con mucha estima,"
-                                                 + (string.IsNullOrEmpty(entidadEmpresa.nombre_comercial) ? string.Empty : ("<br/>" + entidadEmpresa.razon_social))
+                                                 + (string.IsNullOrEmpty(entidadEmpresa.razon_social) ? string.Empty : ("<br/>" + entidadEmpresa.razon_social))
                                                  + (string.IsNullOrEmpty(entidadEmpresa.telefono) ? string.Empty : ("<br/>" + entidadEmpresa.telefono))
                                                  + (string.IsNullOrEmpty(entidadEmpresa.telefono_movil) ? string.Empty : ("<br/>" + entidadEmpresa.telefono_movil)),
                                                  listaArchivoAdjunto);

@@ -45,10 +45,11 @@ namespace Vista
 
                         processStartInfo = new ProcessStartInfo(Conexion.RUTA_APLICACION + Path.Combine("resources\\SqlSrv2008R2Express", "setup.exe"));
 
-                        string argumentos = string.Format("\"{0}\"", " /IACCEPTSQLSERVERLICENSETERMS=True /ACTION=install /FEATURES=SQL" +
+                        // Each switch is a separate argument; only the account names are quoted.
+                        string argumentos = " /IACCEPTSQLSERVERLICENSETERMS=True /ACTION=install /FEATURES=SQL" +
                                                            " /INSTANCENAME=SQLEXPRESS /SQLSVCACCOUNT=\"NT AUTHORITY\\NETWORK SERVICE\"" +
                                                            " /SQLSYSADMINACCOUNTS=\"" + Environment.MachineName + "\\" + Environment.UserName + "\"" +
-                                                           " /AGTSVCACCOUNT=\"NT AUTHORITY\\Servicio de red\" /HIDECONSOLE=True");
+                                                           " /AGTSVCACCOUNT=\"NT AUTHORITY\\Servicio de red\" /HIDECONSOLE=True";
 
                         processStartInfo.Arguments = argumentos;
                         processStartInfo.WorkingDirectory = Conexion.RUTA_APLICACION + Path.Combine("resources\\SqlSrv2008R2Express");
@@ -59,6 +60,10 @@ namespace Vista
                         processExe = new Process();
                         processExe.StartInfo = processStartInfo;
                         processExe.Start();
+                        // Both redirected streams are drained while setup runs, so a full pipe
+                        // cannot block it.
+                        processExe.BeginOutputReadLine();
+                        processExe.BeginErrorReadLine();
                         processExe.WaitForExit();
 
                         processExe.Close();

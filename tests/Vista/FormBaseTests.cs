@@ -224,7 +224,7 @@ namespace Tests.Vista
         public void ribbon_con_agrupadores_desplegables_iconos_y_acciones()
         {
             // A menu richer than the seed's: a grouping orb entry, a drop-down with a nested group, icons, and actions
-            // with a Tag part, of an unknown type and of an "Activador".
+            // with a Tag part, of an unknown type and of an "Activador"; its level-1 entries have no parent id.
             string ruta = Conexion.RUTA_APLICACION, carpeta = Apoyo.carpetaTemporal();
             Color[] colores = { Color.Red, Color.Green, Color.Blue, Color.Yellow, Color.Black };
             for (int i = 0; i < colores.Length; i++)
@@ -238,17 +238,17 @@ namespace Tests.Vista
                     imagen.Save(carpeta + "resources\\images\\iconosMenu\\" + i + ".png");
                 }
             short n = 0;
-            Dto.General.MenuDto fila(short nivel, short padre, string nombre, bool grupo, short izquierda, short derecha, string accion = "", string icono = null) =>
+            Dto.General.MenuDto fila(short nivel, short? padre, string nombre, bool grupo, short izquierda, short derecha, string accion = "", string icono = null) =>
                 new Dto.General.MenuDto { MENUID = ++n, PADREID = padre, NIVEL = nivel, NOMBRE = nombre, INDAGRUPAMIENTO = grupo, IZQUIERDA = izquierda, DERECHA = derecha, ACCIONCODIGO = accion, RUTA = icono };
             var menu = new List<Dto.General.MenuDto>
             {
-                fila(0, 0, "MENÚ", true, 1, 30),
-                fila(1, 1, "ADMINISTRACIÓN", true, 2, 11),
+                fila(0, null, "MENÚ", true, 1, 30),
+                fila(1, null, "ADMINISTRACIÓN", true, 2, 11),
                 fila(2, 2, "Empresa", false, 3, 4, "General.FrmEmpresa"),
                 fila(2, 2, "Catálogos", true, 5, 10, "", "0.png"),
                 fila(3, 4, "Catálogo A", false, 6, 7, "Activador.A", "1.png"),
                 fila(3, 4, "Catálogo B", false, 8, 9, "General.FrmNoExiste", "2.png"),
-                fila(1, 1, "REPORTES", true, 12, 29),
+                fila(1, null, "REPORTES", true, 12, 29),
                 fila(2, 7, "Ventas", true, 13, 28),
                 fila(3, 8, "Informes", true, 14, 27, "", "3.png"),
                 fila(4, 9, "Mensual", false, 15, 16, "General.FrmVisorReporte,mensual", "4.png"),

@@ -90,6 +90,8 @@ namespace Tests.Vista
                 gen_empresa editada = new EmpresaControlador().listarPorFiltro("0992339411001").Single();
                 Assert.Equal(empresa.id_empresa, editada.id_empresa);
                 Assert.Equal("COSTA VERDE NORTE", editada.nombre_comercial);
+                // The logo file was replaced under the same name; the chosen image is still shown.
+                Assert.Equal(16, Campo<PictureBox>(frm, "pbLogo").Image.Width);
                 Assert.True(editada.es_agente_retencion);
                 Assert.Equal(3, new CatalogoNegocioControlador().listarPorListaCodigosGrupoPorIdEmpresa(grupos, empresa.id_empresa).Count);
                 Assert.Equal("COSTA VERDE NORTE", ConstantesGlobales.NOMBRE_COMERCIAL_EMPRESA);

@@ -172,9 +172,9 @@ namespace Vista.General
         }
 
         /// <summary>
-        /// Runs txt_Leave over the fields of the tab pages desde..hasta-1, so each empty field shows
-        /// its label text as a Silver prompt and each filled one shows its label. Empty selector
-        /// buttons get the prompt here, as txt_Leave leaves empty buttons alone.
+        /// Runs txt_Leave over the fields of the tab pages desde..hasta-1, so each empty field or
+        /// selector button shows its label text as a Silver prompt and each filled one shows its
+        /// label.
         /// </summary>
         private void inicializar(int desde, int hasta)
         {
@@ -182,14 +182,6 @@ namespace Vista.General
             {
                 foreach (Control control in tcEdicion.TabPages[idTabPage].Controls)
                 {
-                    Label lbl = tcEdicion.TabPages[idTabPage].Controls[control.Name.Replace("btn", "lbl")] as Label;
-                    // The password eye button has an image and no prompt of its own.
-                    if (control is Button && ((Button)control).Image == null && lbl != null && string.IsNullOrEmpty(control.Text))
-                    {
-                        control.Text = lbl.Text;
-                        control.ForeColor = Color.Silver;
-                        lbl.Visible = false;
-                    }
                     txt_Leave(control, null);
                 }
             }
@@ -393,7 +385,7 @@ namespace Vista.General
         private void btnRutaAlmacenamiento_Click(object sender, EventArgs e)
         {
             Button button = (Button)sender;
-            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            using FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
             // Passing this makes the form the dialog's owner, so the dialog stays modal to it.
             if (folderBrowserDialog.ShowDialog(this).Equals(DialogResult.OK))
             {
@@ -486,10 +478,11 @@ namespace Vista.General
                 if (sender is Button)
                 {
                     Button btn = (Button)sender;
-                    if (!string.IsNullOrEmpty(btn.Text))
+                    // The password eye button has an image and no prompt of its own.
+                    if (btn.Image == null)
                     {
                         Label lbl = tcEdicion.TabPages[idTabPage.Equals(-1) ? tcEdicion.SelectedIndex : idTabPage].Controls.OfType<Label>().FirstOrDefault(x => x.Name.Equals(btn.Name.Replace("btn", "lbl")));
-                        if (btn.Text.Equals(string.Empty))
+                        if (btn.Text.Equals(string.Empty) && lbl != null)
                         {
                             btn.Text = lbl.Text;
                             btn.ForeColor = Color.Silver;
@@ -513,7 +506,7 @@ namespace Vista.General
 
         private void añadirCatalogo(Button btn, String codigoGrupoCatalogo)
         {
-            FrmCatalogo frmCatalogo = new FrmCatalogo()
+            using FrmCatalogo frmCatalogo = new FrmCatalogo()
             {
                 WindowState = FormWindowState.Normal,
                 StartPosition = FormStartPosition.CenterScreen,
@@ -549,7 +542,7 @@ namespace Vista.General
             btn.Text = string.Empty;
             Label lbl = tcEdicion.TabPages["tpGeneral"].Controls.OfType<Label>().FirstOrDefault(x => x.Name.Equals(btn.Name.Replace("btn", "lbl")));
             lbl.Visible = true;
-            FrmDivisionGeografica frmDivisionGeografica = new FrmDivisionGeografica()
+            using FrmDivisionGeografica frmDivisionGeografica = new FrmDivisionGeografica()
             {
                 WindowState = FormWindowState.Normal,
                 StartPosition = FormStartPosition.CenterScreen,
@@ -775,9 +768,9 @@ namespace Vista.General
                                                                                 {
                                                                                     if (System.IO.File.Exists(path))
                                                                                     {
-                                                                                        pbLogo.Image.Dispose();
-                                                                                        // The picture box must not keep painting the disposed image.
-                                                                                        pbLogo.Image = Image.FromFile(pbLogo.Tag.ToString());
+                                                                                        // The picture box shows the chosen file, not the one
+                                                                                        // replaced here: the image read from that one was
+                                                                                        // released when the new logo was chosen.
                                                                                         System.IO.File.Delete(path);
                                                                                     }
                                                                                     System.IO.File.Copy(pbLogo.Tag.ToString(), path);
@@ -858,7 +851,7 @@ namespace Vista.General
         {
             lblRutaFirma.Visible = true;
             btnRutaFirma.Text = string.Empty;
-            System.Windows.Forms.OpenFileDialog Abrir = new System.Windows.Forms.OpenFileDialog();
+            using System.Windows.Forms.OpenFileDialog Abrir = new System.Windows.Forms.OpenFileDialog();
             Abrir.Filter = "Certificados (*.p12)|*.p12|Certificados (*.pfx)|*.pfx|Todos los Archivos (*.*)|*.*";
             Abrir.Title = "Seleccione un imágen";
             if (Abrir.ShowDialog().ToString() == "OK")
@@ -873,14 +866,17 @@ namespace Vista.General
         {
             lblLogotipo.Visible = true;
             btnLogotipo.Text = string.Empty;
-            System.Windows.Forms.OpenFileDialog Abrir = new System.Windows.Forms.OpenFileDialog();
+            using System.Windows.Forms.OpenFileDialog Abrir = new System.Windows.Forms.OpenFileDialog();
             Abrir.Filter = "Imágenes (*.bmp)|*.bmp|Imágenes (*.jpg)|*.jpg|Imágenes (*.jpeg)|*.jpeg|Imágenes (*.png)|*.png|Imágenes (*.gif)|*.gif|Todos los Archivos (*.*)|*.*";
             Abrir.Title = "Seleccione un imágen";
             if (Abrir.ShowDialog().ToString() == "OK")
             {
                 btnLogotipo.Text = System.IO.Path.GetFileName(Abrir.FileName.ToString());
                 pbLogo.Tag = Abrir.FileName.ToString();
+                // The image shown before is released with its file.
+                Image anterior = pbLogo.Image;
                 pbLogo.Image = Image.FromFile(Abrir.FileName.ToString());
+                anterior?.Dispose();
                 pbLogo.SizeMode = PictureBoxSizeMode.StretchImage;
             }
         }
