@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Makes a self-signed signing certificate in a PKCS#12 file that Mono loads (3DES, not openssl 3's
-# default AES): certificado.sh FOLDER FILE.p12 PASSWORD START END [KEYUSAGE] (dates as YYYYMMDDHHMMSSZ).
+# default AES): certificado.sh FOLDER FILE.p12 PASSWORD START END KEYUSAGE (dates as YYYYMMDDHHMMSSZ).
 set -euo pipefail
 cd "$1"
 : > index.txt; echo 01 > serial
@@ -20,7 +20,7 @@ x509_extensions = ext
 commonName = supplied
 [ ext ]
 basicConstraints = CA:FALSE
-keyUsage = ${6:-digitalSignature, nonRepudiation}
+keyUsage = $6
 CNF
 openssl req -new -newkey rsa:2048 -nodes -keyout c.key -out c.csr -subj "/CN=FIRMA DE PRUEBA/O=EMPRESA/C=EC" 2>/dev/null
 openssl ca -batch -config ca.cnf -selfsign -keyfile c.key -in c.csr -out c.crt -startdate "$4" -enddate "$5" -notext 2>/dev/null

@@ -59,7 +59,6 @@ namespace Tests.Modelo
             try
             {
                 Conexion.CADENA_CONEXION = new SqlConnectionStringBuilder(cadena) { Password = "otra" }.ConnectionString;
-                Conexion.VERSION_MOTOR_SQLSERVER = string.Empty;
                 // No SQLCMD here: no local instance is found, so the check fails.
                 Assert.False(Conexion.verificarConexion());
                 var error = Assert.Throws<SqlException>(() => new AccesoDatos().ejecutarQryPorConexion("SELECT 1", new SqlConnectionStringBuilder(cadena) { InitialCatalog = "NO_EXISTE" }.ConnectionString));

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using Modelo;
 using Dto.General;
@@ -61,7 +62,7 @@ namespace Controlador.Negocio
                 // failed to add leave the context, so a later save does not retry them; an entity
                 // still with id 0 is added again by the next persistir.
                 mensaje = EE.Message;
-                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == System.Data.Entity.EntityState.Added).ToList()) entrada.State = System.Data.Entity.EntityState.Detached;
+                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == EntityState.Added).ToList()) entrada.State = EntityState.Detached;
                 respuesta = false;
             }
             return respuesta;
@@ -84,7 +85,7 @@ namespace Controlador.Negocio
             catch (Exception EE)
             {
                 mensaje = EE.Message;
-                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == System.Data.Entity.EntityState.Added).ToList()) entrada.State = System.Data.Entity.EntityState.Detached;
+                foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == EntityState.Added).ToList()) entrada.State = EntityState.Detached;
                 respuesta = false;
             }
             return respuesta;
