@@ -4,7 +4,7 @@
 # web-service stand-in (stubs/ServiciosWeb, HTTP on 127.0.0.1:8089) and the Crystal Reports
 # stand-in's registry entry (stubs/CrystalReports/instalar.sh, when run as root).
 # Usage: stubs/iniciar.sh start [BASE] [RUTA_INIT_BAK] | stop
-# BASE (default INITSIBACF) is restored from RUTA_INIT_BAK (default 004_Modelo/INIT.bak) when missing.
+# BASE (default INITSIBACF) is restored from RUTA_INIT_BAK (default Modelo/INIT.bak) when missing.
 set -e
 STUBS=$(cd "$(dirname "$0")" && pwd)
 DATOS=${DATOS_STUBS:-/tmp/stubs-datos}
@@ -54,7 +54,7 @@ iniciar_sqlserver() {
     if [ -s "$DATOS/sqlserver.pid" ] && kill -0 "$(cat "$DATOS/sqlserver.pid")" 2>/dev/null; then return 0; fi
     SQLSERVER_PG="Host=127.0.0.1;Port=$PUERTO_PG;Username=postgres" \
     SQLSERVER_BASE="${1:-INITSIBACF}" \
-    SQLSERVER_BAK="${2:-$STUBS/../004_Modelo/INIT.bak}" \
+    SQLSERVER_BAK="${2:-$STUBS/../Modelo/INIT.bak}" \
         nohup dotnet "$dll" > "$DATOS/sqlserver.log" 2>&1 < /dev/null &
     echo $! > "$DATOS/sqlserver.pid"
     esperar_puerto "${SQLSERVER_PUERTO:-1433}"
