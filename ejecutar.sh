@@ -7,5 +7,5 @@ raiz=$(pwd)
 dotnet build Solucion.slnx -v q -nologo
 bash stubs/iniciar.sh start
 trap 'bash "$raiz/stubs/iniciar.sh" stop' EXIT
-cd 005_Vista/bin/Debug/net48
+cd Vista/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then MONO_IOMAP=all mono Vista.exe; else MONO_IOMAP=all xvfb-run -a mono Vista.exe; fi
