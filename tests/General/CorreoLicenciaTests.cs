@@ -23,7 +23,7 @@ namespace Tests.General
 
         static void cuenta(int idEmpresa, SumideroSmtp sumidero, string email)
         {
-            var correo = new ClienteCorreoControlador { genClenteEmail = Datos.cuentaCorreo(idEmpresa, "127.0.0.1", sumidero.puerto, email) };
+            var correo = new ClienteCorreoControlador { genClienteEmail = Datos.cuentaCorreo(idEmpresa, "127.0.0.1", sumidero.puerto, email) };
             Assert.True(correo.persistir(), correo.mensaje);
         }
 

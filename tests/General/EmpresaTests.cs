@@ -87,9 +87,9 @@ namespace Tests.General
         public void cuentas_de_correo_de_la_empresa()
         {
             gen_empresa nueva = Datos.empresa();
-            var correo = new ClienteCorreoControlador { genClenteEmail = Datos.cuentaCorreo(nueva.id_empresa, "smtp.gmail.com", 587, "ventas@ejemplo.example") };
+            var correo = new ClienteCorreoControlador { genClienteEmail = Datos.cuentaCorreo(nueva.id_empresa, "smtp.gmail.com", 587, "ventas@ejemplo.example") };
             Assert.True(correo.persistir(), correo.mensaje);
-            long id = correo.genClenteEmail.id_cliente_email;
+            long id = correo.genClienteEmail.id_cliente_email;
             correo.obtenerPorId((int)id).puerto = "465";
             Assert.True(correo.persistir(), correo.mensaje);
             Assert.Equal("465", new ClienteCorreoControlador().obtenerPorId((int)id).puerto);

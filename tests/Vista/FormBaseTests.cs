@@ -312,7 +312,7 @@ namespace Tests.Vista
             {
                 var cuenta = new ClienteCorreoControlador
                 {
-                    genClenteEmail = new gen_cliente_email
+                    genClienteEmail = new gen_cliente_email
                     {
                         fecha_crea = DateTime.Now, fecha_actualiza = DateTime.Now, id_empresa = Datos.ID_EMPRESA, servidor_email = "127.0.0.1", puerto = smtp.puerto.ToString(),
                         usuario = "avisos", contrasenia = "clave", email = "avisos@selbeza.example", nombre_mostrar = string.Empty,
@@ -336,7 +336,7 @@ namespace Tests.Vista
                 }
                 finally
                 {
-                    cuenta.genClenteEmail.borrado = true;
+                    cuenta.genClienteEmail.borrado = true;
                     cuenta.persistir();
                 }
             }

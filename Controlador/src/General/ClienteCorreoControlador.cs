@@ -7,17 +7,17 @@ namespace Controlador.General
 {
     public class ClienteCorreoControlador
     {
-        public gen_cliente_email genClenteEmail;
+        public gen_cliente_email genClienteEmail;
         public string mensaje { get; set; }
         INIT dbContext = new INIT();
 
         public ClienteCorreoControlador()
         {
-            genClenteEmail = new gen_cliente_email();
+            genClienteEmail = new gen_cliente_email();
         }
 
         /// <summary>
-        /// Saves the instance held in genClenteEmail, so callers set that field first. An id of
+        /// Saves the instance held in genClienteEmail, so callers set that field first. An id of
         /// zero adds it as a new row.
         /// </summary>
         public bool persistir()
@@ -25,11 +25,11 @@ namespace Controlador.General
             bool exito = true;
             try
             {
-                if (null != genClenteEmail)
+                if (null != genClienteEmail)
                 {
-                    if (genClenteEmail.id_cliente_email.Equals(0))
+                    if (genClienteEmail.id_cliente_email.Equals(0))
                     {
-                        dbContext.gen_cliente_email.Add(genClenteEmail);
+                        dbContext.gen_cliente_email.Add(genClienteEmail);
                     }
                 }
                 dbContext.SaveChanges();
@@ -67,8 +67,8 @@ namespace Controlador.General
         {
             // Overwrites the shared field, so a later persistir works on the loaded entity. A
             // missing id leaves the field null.
-            genClenteEmail = dbContext.gen_cliente_email.Where(a => !a.borrado && a.id_cliente_email.Equals(id)).FirstOrDefault();
-            return genClenteEmail;
+            genClienteEmail = dbContext.gen_cliente_email.Where(a => !a.borrado && a.id_cliente_email.Equals(id)).FirstOrDefault();
+            return genClienteEmail;
         }
 
         public List<gen_cliente_email> listarPorIdEmpresa(int idEmpresa)

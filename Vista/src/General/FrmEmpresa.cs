@@ -283,15 +283,15 @@ namespace Vista.General
             // The account chosen in the list (its id in the button's Tag) is edited; otherwise one is added.
             if (btnAgregarClienteCorreo.Tag == null || ccc.obtenerPorId(Convert.ToInt32(btnAgregarClienteCorreo.Tag)) == null)
             {
-                ccc.genClenteEmail = new gen_cliente_email() { fecha_crea = DateTime.Now, id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()), mensaje_defecto = string.Empty };
+                ccc.genClienteEmail = new gen_cliente_email() { fecha_crea = DateTime.Now, id_empresa = Convert.ToInt32(btnGrabarGeneral.Tag.ToString()), mensaje_defecto = string.Empty };
             }
-            ccc.genClenteEmail.fecha_actualiza = DateTime.Now;
-            ccc.genClenteEmail.email = txtRemitente.Text;
-            ccc.genClenteEmail.usuario = txtRemitente.Text;
-            ccc.genClenteEmail.contrasenia = txtContraseñaCorreo.Text;
-            ccc.genClenteEmail.servidor_email = txtServidorCorreo.Text;
-            ccc.genClenteEmail.puerto = txtPuerto.Text;
-            ccc.genClenteEmail.nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text;
+            ccc.genClienteEmail.fecha_actualiza = DateTime.Now;
+            ccc.genClienteEmail.email = txtRemitente.Text;
+            ccc.genClienteEmail.usuario = txtRemitente.Text;
+            ccc.genClienteEmail.contrasenia = txtContraseñaCorreo.Text;
+            ccc.genClienteEmail.servidor_email = txtServidorCorreo.Text;
+            ccc.genClienteEmail.puerto = txtPuerto.Text;
+            ccc.genClienteEmail.nombre_mostrar = txtNombreCorreo.ForeColor.Equals(Color.Silver) ? string.Empty : txtNombreCorreo.Text;
             if (ccc.persistir())
             {
                 tpServidorCorreo_Enter(sender, e);
