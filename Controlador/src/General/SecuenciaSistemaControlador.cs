@@ -11,7 +11,7 @@ namespace Controlador.General
     public class SecuenciaSistemaControlador
     {
         public gen_secuencia_sistema genSecuenciaSistema; //inicialización de objetos de modelo para index
-        INIT e = new INIT();
+        INIT dbContext = new INIT();
         public SecuenciaSistemaControlador() // constructor vacio
         {
             genSecuenciaSistema = new gen_secuencia_sistema();
@@ -44,7 +44,7 @@ namespace Controlador.General
 
             // Takes the first live sequence found; the change is saved through this controller's
             // own context.
-            genSecuenciaSistema = e.gen_secuencia_sistema.FirstOrDefault(a => a.borrado == false &&
+            genSecuenciaSistema = dbContext.gen_secuencia_sistema.FirstOrDefault(a => a.borrado == false &&
                 a.gen_tipo_transaccion_empresa.id_empresa.Equals(idEmpresa) &&
                 a.gen_tipo_transaccion_empresa.id_tipo_transaccion.Equals(idTipoTransaccion));
 
@@ -59,7 +59,7 @@ namespace Controlador.General
                 // If saving fails, an empty string comes back and the caller gets no number.
                 try
                 {
-                    e.SaveChanges();
+                    dbContext.SaveChanges();
                     // The number is padded to longitud_numero, so 42 with length 10 gives
                     // "0000000042". The prefix and suffix are not added here.
                     numeroGenerado = genSecuenciaSistema.numero_actual.ToString().PadLeft(genSecuenciaSistema.longitud_numero, '0');

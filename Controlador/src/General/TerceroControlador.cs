@@ -15,7 +15,7 @@ namespace Controlador.General
         public gen_tercero genTercero; //inicialización de objetos de modelo para index
         public string mensaje { get; set; }
 
-        INIT e = new INIT();
+        INIT dbContext = new INIT();
         public TerceroControlador() // constructor vacio
         {
             genTercero = new gen_tercero();
@@ -32,10 +32,10 @@ namespace Controlador.General
                 {
                     if (genTercero.id_tercero.Equals(0))
                     {
-                        e.gen_tercero.Add(genTercero);
+                        dbContext.gen_tercero.Add(genTercero);
                     }
                 }
-                e.SaveChanges();
+                dbContext.SaveChanges();
                 guardado = true;
             }
             catch (Exception ex)
@@ -50,13 +50,13 @@ namespace Controlador.General
         #region obtener
         public gen_tercero obtenerPorId(int id)
         {
-            genTercero = e.gen_tercero.FirstOrDefault(a => a.borrado == false && a.id_tercero.Equals(id));
+            genTercero = dbContext.gen_tercero.FirstOrDefault(a => a.borrado == false && a.id_tercero.Equals(id));
             return genTercero;
         }
 
         public gen_tercero obtenerPorIdentificacion(string identificacion)
         {
-            genTercero = e.gen_tercero.FirstOrDefault(a => a.borrado == false && a.numero_identificacion.Equals(identificacion));
+            genTercero = dbContext.gen_tercero.FirstOrDefault(a => a.borrado == false && a.numero_identificacion.Equals(identificacion));
             return genTercero;
         }
         #endregion
@@ -67,7 +67,7 @@ namespace Controlador.General
             // Returns live terceros linked to the company under the given type mnemonic. An empty
             // or null filtro matches all of them; otherwise the text is searched in the
             // identification, code, names and company names.
-            return e.gen_tercero.Where(a => a.borrado == false &&
+            return dbContext.gen_tercero.Where(a => a.borrado == false &&
                 a.gen_empresa_tercero.Any(b => b.id_empresa.Equals(idEmpresa) && b.id_tercero.Equals(a.id_tercero) &&
                 b.gen_tipo_tercero.Any(c => c.borrado == false && c.gen_catalogo_general_tipo_tercero.nemonico.Equals(codigoTipoTercero))) &&
                 (string.IsNullOrEmpty(filtro) ? true : a.numero_identificacion.Contains(filtro) || a.codigo.Contains(filtro) || a.nombre.Contains(filtro) ||
@@ -81,7 +81,7 @@ namespace Controlador.General
         {
             // Unlike the listing, this check does not skip deleted rows, so a deleted tercero
             // still counts as existing.
-            return e.gen_tercero.Any(a => a.numero_identificacion.Equals(numeroIdentificacion) &&
+            return dbContext.gen_tercero.Any(a => a.numero_identificacion.Equals(numeroIdentificacion) &&
                 a.gen_empresa_tercero.Any(b => b.id_empresa.Equals(idEmpresa) &&
                 b.gen_tipo_tercero.Any(c => c.gen_catalogo_general_tipo_tercero.nemonico.Equals(codigoTipoTercero))));
         }
@@ -100,7 +100,7 @@ namespace Controlador.General
             // Only terceros with at least one non-empty email address are returned.
             qry.Append(" AND(ISNULL(p.email, '') <> '' OR ISNULL(p.email_alterno, '') <> '')");
 
-            return e.Database.SqlQuery<gen_tercero>(qry.ToString()).ToList();
+            return dbContext.Database.SqlQuery<gen_tercero>(qry.ToString()).ToList();
         }
     }
 }

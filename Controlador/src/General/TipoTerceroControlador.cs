@@ -12,7 +12,7 @@ namespace Controlador.General
         public gen_tipo_tercero genTipoTercero; //inicialización de objetos de modelo para index
         public string mensaje { get; set; }
 
-        INIT e = new INIT();
+        INIT dbContext = new INIT();
         public TipoTerceroControlador() // constructor vacio
         {
             genTipoTercero = new gen_tipo_tercero();
@@ -31,10 +31,10 @@ namespace Controlador.General
                     // the tracked context.
                     if (genTipoTercero.id_tipo_tercero_tercero.Equals(0))
                     {
-                        e.gen_tipo_tercero.Add(genTipoTercero);
+                        dbContext.gen_tipo_tercero.Add(genTipoTercero);
                     }
                 }
-                e.SaveChanges();
+                dbContext.SaveChanges();
                 guardado = true;
             }
             catch (Exception ex)
@@ -51,7 +51,7 @@ namespace Controlador.General
         {
             // Finds the link by company, tercero and type mnemonic; deleted rows are not excluded.
             // Returns null when nothing matches.
-            genTipoTercero = e.gen_tipo_tercero.FirstOrDefault(a => a.gen_empresa_tercero.id_empresa.Equals(idEmpresa)
+            genTipoTercero = dbContext.gen_tipo_tercero.FirstOrDefault(a => a.gen_empresa_tercero.id_empresa.Equals(idEmpresa)
                 && a.gen_empresa_tercero.id_tercero.Equals(idTercero) && a.gen_catalogo_general_tipo_tercero.nemonico.Equals(codigoTipoTercero));
             return genTipoTercero;
         }

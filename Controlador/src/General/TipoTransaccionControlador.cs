@@ -10,7 +10,7 @@ namespace Controlador.General
     public class TipoTransaccionControlador
     {
         public gen_tipo_transaccion genTipoTransaccion; //inicialización de objetos de modelo para index
-        INIT e = new INIT();
+        INIT dbContext = new INIT();
         public TipoTransaccionControlador() // constructor vacio
         {
             genTipoTransaccion = new gen_tipo_transaccion();
@@ -19,13 +19,13 @@ namespace Controlador.General
         #region obtener
         public gen_tipo_transaccion obtenerPorId(int id)
         {
-            genTipoTransaccion = e.gen_tipo_transaccion.FirstOrDefault(a => a.borrado == false && a.id_tipo_transaccion.Equals(id));
+            genTipoTransaccion = dbContext.gen_tipo_transaccion.FirstOrDefault(a => a.borrado == false && a.id_tipo_transaccion.Equals(id));
             return genTipoTransaccion;
         }
 
         public gen_tipo_transaccion obtenerPorCodigo(string codigo)
         {
-            genTipoTransaccion = e.gen_tipo_transaccion.FirstOrDefault(a => a.borrado == false && a.codigo.Equals(codigo));
+            genTipoTransaccion = dbContext.gen_tipo_transaccion.FirstOrDefault(a => a.borrado == false && a.codigo.Equals(codigo));
             return genTipoTransaccion;
         }
         #endregion

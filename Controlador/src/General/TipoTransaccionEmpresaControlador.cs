@@ -11,7 +11,7 @@ namespace Controlador.General
     /// </summary>
     public class TipoTransaccionEmpresaControlador
     {
-        INIT e = new INIT();
+        INIT dbContext = new INIT();
         
         public TipoTransaccionEmpresaControlador() // constructor vacio
         {
