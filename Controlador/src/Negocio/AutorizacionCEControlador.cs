@@ -16,7 +16,7 @@ namespace Controlador.Negocio
         public ce_autorizacion ceAutorizacion;
         public string mensaje { get; set; }
 
-        INIT c = new INIT();
+        INIT dbContext = new INIT();
 
         public AutorizacionCEControlador()
         {
@@ -37,10 +37,10 @@ namespace Controlador.Negocio
                 {
                     if (ceAutorizacion.id_autorizacion.Equals(0))
                     {
-                        c.ce_autorizacion.Add(ceAutorizacion);
+                        dbContext.ce_autorizacion.Add(ceAutorizacion);
                     }
                 }
-                c.SaveChanges();
+                dbContext.SaveChanges();
 
                 respuesta = true;
             }
@@ -59,7 +59,7 @@ namespace Controlador.Negocio
         /// </summary>
         public ce_autorizacion obtenerPorIdTipoTransaccionPorIdReferencia(int idTipoTransaccion, int idReferencia)
         {
-            ceAutorizacion = c.ce_autorizacion.Where(a => !a.borrado
+            ceAutorizacion = dbContext.ce_autorizacion.Where(a => !a.borrado
                                            && a.id_tipo_transaccion.Equals(idTipoTransaccion)
                                            && a.id_referencia.Equals(idReferencia)).FirstOrDefault();
 

@@ -9,7 +9,7 @@ namespace Controlador.Negocio
     {
         public string mensaje { get; set; }
         public inv_item invItem;
-        private INIT c = new INIT();
+        private INIT dbContext = new INIT();
         public ItemControlador()
         {
             invItem = new inv_item();
@@ -28,10 +28,10 @@ namespace Controlador.Negocio
                 {
                     if (invItem.id_item.Equals(0))
                     {
-                        c.inv_item.Add(invItem);
+                        dbContext.inv_item.Add(invItem);
                     }
                 }
-                c.SaveChanges();
+                dbContext.SaveChanges();
                 retorno = true;
             }
             catch (Exception ex)
@@ -45,19 +45,19 @@ namespace Controlador.Negocio
         {
             // Replaces invItem. The result is null when the id is missing or the row is marked
             // borrado.
-            invItem = c.inv_item.Where(a => !a.borrado && a.id_item.Equals(id)).FirstOrDefault();
+            invItem = dbContext.inv_item.Where(a => !a.borrado && a.id_item.Equals(id)).FirstOrDefault();
             return invItem;
         }
         public List<inv_item> listarPorIdEmpresaPorFiltro(int idEmpresa, string filtro)
         {
             // A null or empty filter returns every non-deleted item of the company. Otherwise the
             // code or the name must contain the filter.
-            return c.inv_item.Where(a => !a.borrado && a.id_empresa.Equals(idEmpresa) && (string.IsNullOrEmpty(filtro) ? true : (a.codigo.Contains(filtro) || a.nombre.Contains(filtro)))).ToList();
+            return dbContext.inv_item.Where(a => !a.borrado && a.id_empresa.Equals(idEmpresa) && (string.IsNullOrEmpty(filtro) ? true : (a.codigo.Contains(filtro) || a.nombre.Contains(filtro)))).ToList();
         }
         public bool verificarPorCodigoPorIdEmpresaPorCodigo(int idEmpresa, string codigo)
         {
             // True when a non-deleted item of the company already uses this code.
-            return c.inv_item.Any(a => !a.borrado && a.id_empresa.Equals(idEmpresa) && a.codigo.Equals(codigo));
+            return dbContext.inv_item.Any(a => !a.borrado && a.id_empresa.Equals(idEmpresa) && a.codigo.Equals(codigo));
         }
     }
 }

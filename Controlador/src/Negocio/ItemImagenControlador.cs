@@ -9,7 +9,7 @@ namespace Controlador.Negocio
     {
         public string mensaje { get; set; }
         public inv_item_imagen invItemImagen;
-        private INIT c = new INIT();
+        private INIT dbContext = new INIT();
         public ItemImagenControlador()
         {
             invItemImagen = new inv_item_imagen();
@@ -27,10 +27,10 @@ namespace Controlador.Negocio
                 {
                     if (invItemImagen.id_item_imagen.Equals(0))
                     {
-                        c.inv_item_imagen.Add(invItemImagen);
+                        dbContext.inv_item_imagen.Add(invItemImagen);
                     }
                 }
-                c.SaveChanges();
+                dbContext.SaveChanges();
                 retorno = true;
             }
             catch (Exception ex)
@@ -43,12 +43,12 @@ namespace Controlador.Negocio
         public inv_item_imagen obtenerPorId(long id)
         {
             // Replaces invItemImagen. The result is null for a missing or deleted row.
-            invItemImagen = c.inv_item_imagen.Where(a => !a.borrado && a.id_item_imagen.Equals(id)).FirstOrDefault();
+            invItemImagen = dbContext.inv_item_imagen.Where(a => !a.borrado && a.id_item_imagen.Equals(id)).FirstOrDefault();
             return invItemImagen;
         }
         public List<inv_item_imagen> listarPorIdItem(long idItem)
         {
-            return c.inv_item_imagen.Where(a => !a.borrado && a.id_item.Equals(idItem)).ToList();
+            return dbContext.inv_item_imagen.Where(a => !a.borrado && a.id_item.Equals(idItem)).ToList();
         }
     }
 }

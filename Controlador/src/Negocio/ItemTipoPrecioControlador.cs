@@ -10,7 +10,7 @@ namespace Controlador.Negocio
     {
         public string mensaje { get; set; }
         public inv_item_tipo_precio invItemTipoPrecio;
-        private INIT c = new INIT();
+        private INIT dbContext = new INIT();
         public ItemTipoPrecioControlador()
         {
             invItemTipoPrecio = new inv_item_tipo_precio();
@@ -28,10 +28,10 @@ namespace Controlador.Negocio
                 {
                     if (invItemTipoPrecio.id_item_tipo_precio.Equals(0))
                     {
-                        c.inv_item_tipo_precio.Add(invItemTipoPrecio);
+                        dbContext.inv_item_tipo_precio.Add(invItemTipoPrecio);
                     }
                 }
-                c.SaveChanges();
+                dbContext.SaveChanges();
                 retorno = true;
             }
             catch (Exception ex)
@@ -43,13 +43,13 @@ namespace Controlador.Negocio
         }
         public inv_item_tipo_precio obtenerPorId(int id)
         {
-            invItemTipoPrecio = c.inv_item_tipo_precio.Where(a => !a.borrado && a.id_item_tipo_precio.Equals(id)).FirstOrDefault();
+            invItemTipoPrecio = dbContext.inv_item_tipo_precio.Where(a => !a.borrado && a.id_item_tipo_precio.Equals(id)).FirstOrDefault();
             return invItemTipoPrecio;
         }
         public inv_item_tipo_precio obtenerPorIdItemPorIdTipoPrecio(long idItem, int idTipoPrecio)
         {
             // Unlike the other queries, this one does not skip rows marked borrado.
-            invItemTipoPrecio = c.inv_item_tipo_precio.Where(a => a.id_item.Equals(idItem) && a.id_tipo_precio.Equals(idTipoPrecio)).FirstOrDefault();
+            invItemTipoPrecio = dbContext.inv_item_tipo_precio.Where(a => a.id_item.Equals(idItem) && a.id_tipo_precio.Equals(idTipoPrecio)).FirstOrDefault();
             return invItemTipoPrecio;
         }
         public List<ItemTipoPrecioDto> listarPorIdItemPorIdTipoPrecio(long idItem, int idTipoPrecio)
@@ -59,7 +59,7 @@ namespace Controlador.Negocio
             // catalogue, with ID 0, item 0 and price 0.
             if (idItem.Equals(0) && idTipoPrecio.Equals(0))
             {
-                retorno = c.gen_catalogo_negocio.Where(a => !a.borrado && a.gen_catalogo_negocio_up.nemonico.Equals("TIPPRC")).Select(b => new ItemTipoPrecioDto
+                retorno = dbContext.gen_catalogo_negocio.Where(a => !a.borrado && a.gen_catalogo_negocio_up.nemonico.Equals("TIPPRC")).Select(b => new ItemTipoPrecioDto
                 {
                     ID = 0,
                     id_item = 0,
@@ -75,7 +75,7 @@ namespace Controlador.Negocio
                 // empty list, and item 7 returns all of item 7's non-deleted prices.
                 if (!idItem.Equals(0))
                 {
-                    retorno = c.inv_item_tipo_precio.Where(a => !a.borrado && a.id_item.Equals(idItem)).Select(b => new ItemTipoPrecioDto
+                    retorno = dbContext.inv_item_tipo_precio.Where(a => !a.borrado && a.id_item.Equals(idItem)).Select(b => new ItemTipoPrecioDto
                     {
                         ID = b.id_item_tipo_precio,
                         id_item = b.id_item,

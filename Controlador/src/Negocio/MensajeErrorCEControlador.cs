@@ -6,7 +6,7 @@ namespace Controlador.Negocio
 {
     public class MensajeErrorCEControlador
     {
-        private Modelo.INIT c = new Modelo.INIT();
+        private Modelo.INIT dbContext = new Modelo.INIT();
         public MensajeErrorCEControlador()
         {
         }
@@ -14,7 +14,7 @@ namespace Controlador.Negocio
         {
             // Filters through the related authorization. Rows are not checked for borrado, and no
             // match gives an empty list.
-            return c.ce_mensaje_error.Where(a => a.ce_autorizacion.id_tipo_transaccion.Equals(idTipoTransaccion) && a.ce_autorizacion.id_referencia.Equals(idReferencia)).ToList();
+            return dbContext.ce_mensaje_error.Where(a => a.ce_autorizacion.id_tipo_transaccion.Equals(idTipoTransaccion) && a.ce_autorizacion.id_referencia.Equals(idReferencia)).ToList();
         }
     }
 }
