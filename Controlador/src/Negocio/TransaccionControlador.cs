@@ -56,12 +56,12 @@ namespace Controlador.Negocio
                 dbContexto.SaveChanges();
                 respuesta = true;
             }
-            catch (Exception EE)
+            catch (Exception ex)
             {
                 // On failure the message is kept in mensaje and false is returned. The entities it
                 // failed to add leave the context, so a later save does not retry them; an entity
                 // still with id 0 is added again by the next persistir.
-                mensaje = EE.Message;
+                mensaje = ex.Message;
                 foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == EntityState.Added).ToList()) entrada.State = EntityState.Detached;
                 respuesta = false;
             }
@@ -82,9 +82,9 @@ namespace Controlador.Negocio
                 dbContexto.SaveChanges();
                 respuesta = true;
             }
-            catch (Exception EE)
+            catch (Exception ex)
             {
-                mensaje = EE.Message;
+                mensaje = ex.Message;
                 foreach (var entrada in dbContexto.ChangeTracker.Entries().Where(a => a.State == EntityState.Added).ToList()) entrada.State = EntityState.Detached;
                 respuesta = false;
             }
