@@ -43,7 +43,7 @@ namespace Controlador
             }
 
 
-            if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToString().Equals("."))
+            if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.Equals("."))
             {
                 valor = valor.Replace(",", ".");
             }
