@@ -628,7 +628,7 @@ namespace Controlador.ComprobanteElectronico
                                      group fila by new
                                      {
                                          CODIGOSRI = fila.gen_forma_pago_empresa.gen_forma_pago.gen_catalogo_sri_codigo.codigo,
-                                         DIASCREDITO = fila.gen_forma_pago_empresa.gen_forma_pago.gen_catalogo_sri_codigo.codigo.Equals("20") ? (int?)Convert.ToInt16(0) : fila.gen_forma_pago_empresa.gen_forma_pago.dias_credito
+                                         DIASCREDITO = fila.gen_forma_pago_empresa.gen_forma_pago.gen_catalogo_sri_codigo.codigo.Equals("20") ? (int?)0 : fila.gen_forma_pago_empresa.gen_forma_pago.dias_credito
                                      } into g
                                      select (g.Key.CODIGOSRI, g.Sum(x => x.valor_pago), g.Key.DIASCREDITO, "DIAS")
                                  ).ToList())
