@@ -74,7 +74,7 @@ namespace Controlador.Negocio
         {
             List<GenericoDto> listaResultado = new List<GenericoDto>();
             // A second controller is used so the record it loads lives in its own ceAutorizacion
-            // field; line 73 tests that field, not the return value of the lookup.
+            // field; the null check below tests that field, not the return value of the lookup.
             AutorizacionCEControlador autorizacionCEControlador = new AutorizacionCEControlador();
             AutorizacionCESRIWS autorizacionWS = new AutorizacionCESRIWS();
             string claveAcceso = string.Empty;
@@ -104,7 +104,7 @@ namespace Controlador.Negocio
                 claveAcceso = autorizacionCEControlador.ceAutorizacion.clave_acceso;
 
                 // Only a record left in "RECP" is queried again at the start. Other stored states
-                // go on to the steps after line 129 with their existing state and access key.
+                // go on to the steps after the save below with their existing state and access key.
                 if (entidadCatalogoGeneral.nemonico.Equals("RECP"))
                 {
                     // The "PRU" environment mnemonic of the company selects the test service.
@@ -278,7 +278,7 @@ namespace Controlador.Negocio
 
                     // After one second the result is queried a single time. If it is still "RECP"
                     // or "PND", that state is saved and a later call picks it up through the check
-                    // at line 93.
+                    // for "RECP" at the start.
                     if (estadoProceso && (entidadCatalogoGeneral.nemonico.Equals("RECP") || entidadCatalogoGeneral.nemonico.Equals("PND")))
                     {
                         Thread.Sleep(1000);
