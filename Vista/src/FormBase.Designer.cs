@@ -140,7 +140,7 @@ namespace Vista
             this.lnkLblPagina.TabStop = true;
             this.lnkLblPagina.Text = "www.vendor.example";
             this.lnkLblPagina.Visible = false;
-            this.lnkLblPagina.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.lnkLblPagina.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.lnkLblPagina_LinkClicked);
             // 
             // lblContacto
             // 

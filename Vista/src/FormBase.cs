@@ -622,7 +622,7 @@ namespace Vista
             glblEmpresa.Visible = true;
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkLblPagina_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The link text itself is handed to the shell, which opens it with the default
             // handler.
