@@ -23,8 +23,8 @@ namespace Vista
             gLabel.cBlendItems cBlendItems2 = new gLabel.cBlendItems();
             this.ssNotificaciones = new System.Windows.Forms.StatusStrip();
             this.scPrincipal = new System.Windows.Forms.SplitContainer();
-            this.gLabel1 = new gLabel.gLabel();
-            this.label1 = new System.Windows.Forms.Label();
+            this.glblPublicidad = new gLabel.gLabel();
+            this.lblContactoPublicidad = new System.Windows.Forms.Label();
             this.lblNotificacionObligacion = new System.Windows.Forms.Label();
             this.lnkLblPagina = new System.Windows.Forms.LinkLabel();
             this.lblContacto = new System.Windows.Forms.Label();
@@ -55,8 +55,8 @@ namespace Vista
             // 
             this.scPrincipal.Panel1.AutoScroll = true;
             this.scPrincipal.Panel1.BackColor = System.Drawing.Color.AliceBlue;
-            this.scPrincipal.Panel1.Controls.Add(this.gLabel1);
-            this.scPrincipal.Panel1.Controls.Add(this.label1);
+            this.scPrincipal.Panel1.Controls.Add(this.glblPublicidad);
+            this.scPrincipal.Panel1.Controls.Add(this.lblContactoPublicidad);
             // 
             // scPrincipal.Panel2
             // 
@@ -71,14 +71,14 @@ namespace Vista
             this.scPrincipal.TabIndex = 49;
             this.scPrincipal.Visible = false;
             // 
-            // gLabel1
+            // glblPublicidad
             // 
-            this.gLabel1.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.gLabel1.BackColor = System.Drawing.Color.Transparent;
-            this.gLabel1.Feather = 255;
-            this.gLabel1.FeatherState = false;
-            this.gLabel1.Font = new System.Drawing.Font("Verdana", 20F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.gLabel1.ForeColor = System.Drawing.Color.White;
+            this.glblPublicidad.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.glblPublicidad.BackColor = System.Drawing.Color.Transparent;
+            this.glblPublicidad.Feather = 255;
+            this.glblPublicidad.FeatherState = false;
+            this.glblPublicidad.Font = new System.Drawing.Font("Verdana", 20F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.glblPublicidad.ForeColor = System.Drawing.Color.White;
             cBlendItems1.iColor = new System.Drawing.Color[] {
         System.Drawing.Color.AliceBlue,
         System.Drawing.Color.RoyalBlue,
@@ -87,33 +87,33 @@ namespace Vista
         0F,
         0.5F,
         1F};
-            this.gLabel1.ForeColorBlend = cBlendItems1;
-            this.gLabel1.Glow = 10;
-            this.gLabel1.GlowColor = System.Drawing.Color.Red;
-            this.gLabel1.Location = new System.Drawing.Point(12, 170);
-            this.gLabel1.MouseOverColor = System.Drawing.Color.Gray;
-            this.gLabel1.Name = "gLabel1";
-            this.gLabel1.Pulse = true;
-            this.gLabel1.PulseSpeed = 20;
-            this.gLabel1.ShadowColor = System.Drawing.Color.Black;
-            this.gLabel1.ShadowOffset = new System.Drawing.Point(2, 2);
-            this.gLabel1.Size = new System.Drawing.Size(315, 80);
-            this.gLabel1.TabIndex = 50;
-            this.gLabel1.TabStop = true;
-            this.gLabel1.Text = "Tu Publicidad Aquí";
+            this.glblPublicidad.ForeColorBlend = cBlendItems1;
+            this.glblPublicidad.Glow = 10;
+            this.glblPublicidad.GlowColor = System.Drawing.Color.Red;
+            this.glblPublicidad.Location = new System.Drawing.Point(12, 170);
+            this.glblPublicidad.MouseOverColor = System.Drawing.Color.Gray;
+            this.glblPublicidad.Name = "glblPublicidad";
+            this.glblPublicidad.Pulse = true;
+            this.glblPublicidad.PulseSpeed = 20;
+            this.glblPublicidad.ShadowColor = System.Drawing.Color.Black;
+            this.glblPublicidad.ShadowOffset = new System.Drawing.Point(2, 2);
+            this.glblPublicidad.Size = new System.Drawing.Size(315, 80);
+            this.glblPublicidad.TabIndex = 50;
+            this.glblPublicidad.TabStop = true;
+            this.glblPublicidad.Text = "Tu Publicidad Aquí";
             // 
-            // label1
+            // lblContactoPublicidad
             // 
-            this.label1.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 15F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = System.Drawing.Color.Black;
-            this.label1.Location = new System.Drawing.Point(22, 250);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(295, 100);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "\r\nContrata llamando a:\r\n\r\n099 000 0000 / 099 0000 000";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblContactoPublicidad.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.lblContactoPublicidad.AutoSize = true;
+            this.lblContactoPublicidad.Font = new System.Drawing.Font("Microsoft Sans Serif", 15F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblContactoPublicidad.ForeColor = System.Drawing.Color.Black;
+            this.lblContactoPublicidad.Location = new System.Drawing.Point(22, 250);
+            this.lblContactoPublicidad.Name = "lblContactoPublicidad";
+            this.lblContactoPublicidad.Size = new System.Drawing.Size(295, 100);
+            this.lblContactoPublicidad.TabIndex = 0;
+            this.lblContactoPublicidad.Text = "\r\nContrata llamando a:\r\n\r\n099 000 0000 / 099 0000 000";
+            this.lblContactoPublicidad.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // lblNotificacionObligacion
             // 
@@ -231,8 +231,8 @@ namespace Vista
         private System.Windows.Forms.LinkLabel lnkLblPagina;
         private System.Windows.Forms.Label lblContacto;
         internal gLabel.gLabel glblEmpresa;
-        internal gLabel.gLabel gLabel1;
-        private System.Windows.Forms.Label label1;
+        internal gLabel.gLabel glblPublicidad;
+        private System.Windows.Forms.Label lblContactoPublicidad;
         private System.Windows.Forms.Label lblNotificacionObligacion;
         private System.Windows.Forms.NotifyIcon ntfyObligacionesPendientes;
     }
