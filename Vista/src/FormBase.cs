@@ -473,23 +473,23 @@ namespace Vista
 
         private void RibbonButton_Click(object sender, EventArgs e)
         {
-            RibbonButton b = (RibbonButton)sender;
+            RibbonButton boton = (RibbonButton)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag,false);
+            ejecutarAccionMenu((Dto.General.MenuDto)boton.Tag,false);
         }
 
         private void ribbonDescriptionMenuItem_Click(object sender, EventArgs e)
         {
-            RibbonDescriptionMenuItem b = (RibbonDescriptionMenuItem)sender;
+            RibbonDescriptionMenuItem item = (RibbonDescriptionMenuItem)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag, false);
+            ejecutarAccionMenu((Dto.General.MenuDto)item.Tag, false);
         }
 
         private void ribbonOrbMenuItem_Click(object sender, EventArgs e)
         {
-            RibbonOrbMenuItem b = (RibbonOrbMenuItem)sender;
+            RibbonOrbMenuItem item = (RibbonOrbMenuItem)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag, false);
+            ejecutarAccionMenu((Dto.General.MenuDto)item.Tag, false);
         }
 
         /// <summary>
