@@ -523,15 +523,14 @@ namespace Vista
                     // An unknown type name is ignored without any message.
                     if (obType != null)
                     {
-                        object b = Activator.CreateInstance(obType);
-                        Form f = (Form)b;
+                        Form formulario = (Form)Activator.CreateInstance(obType);
 
                         if (parametro.Length > 1)
                         {
-                            f.Tag = parametro[1];
+                            formulario.Tag = parametro[1];
                         }
 
-                        f.Show();
+                        formulario.Show();
                     }
                 }
             }
