@@ -643,15 +643,15 @@ namespace Vista
                      TerceroControlador terceroControlador = new TerceroControlador();
                      List<String> listaArchivoAdjunto = new List<string>();
 
-                     foreach (var aux in terceroControlador.listarPorFechaNacimientoActualPorIdEmpresa(Dto.General.ConstantesGlobales.ID_EMPRESA))
+                     foreach (var tercero in terceroControlador.listarPorFechaNacimientoActualPorIdEmpresa(Dto.General.ConstantesGlobales.ID_EMPRESA))
                      {
                          // Each contact gets a separate mail, sent to the alternate address when
                          // the main one is empty.
-                         List<String> listaEmail = new List<String> { string.IsNullOrEmpty(aux.email) ? aux.email_alterno : aux.email };
+                         List<String> listaEmail = new List<String> { string.IsNullOrEmpty(tercero.email) ? tercero.email_alterno : tercero.email };
                          // Phone lines are appended to the signature only when present. The
                          // attachment list is always empty.
                          controlador.enviarCorreoElectronico(listaEmail, "Feliz Cumpleaños", "Estimad@ "
-                                                 + aux.razon_social + "<br/><br/>"
+                                                 + tercero.razon_social + "<br/><br/>"
                                                  + "Felicidades por tu cumpleaños, que tus deseos se cumplan y que la vida te regale muchos momentos de felicidad" + "<br/><br/>"
                                                  + "Con mucha estima,"
                                                  + (string.IsNullOrEmpty(entidadEmpresa.razon_social) ? string.Empty : ("<br/>" + entidadEmpresa.razon_social))
