@@ -87,7 +87,7 @@ namespace Vista
                 }
             }
 
-            bool existeCrystalReport = true;
+            bool faltaCrystalReport = true;
             String keyRoot = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
             using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyRoot))
             {
@@ -105,7 +105,7 @@ namespace Vista
                                     // The flag stays true only when no uninstall entry's
                                     // DisplayName contains "SAP Crystal Reports". True means the
                                     // runtime installer below is run.
-                                    existeCrystalReport = false;
+                                    faltaCrystalReport = false;
                                 }
                             }
                         }
@@ -117,7 +117,7 @@ namespace Vista
             }
 
 
-            if (existeCrystalReport)
+            if (faltaCrystalReport)
             {
                 Process process = Process.Start(Conexion.RUTA_APLICACION + Path.Combine("resources\\reports", "CR13SP32MSI32_0-80007712.MSI"));
                 // This blocks so the main window only opens after the installer exits.
