@@ -523,7 +523,7 @@ namespace Vista.General
                 {
                     gen_catalogo_general row = listaCatalogoGeneral.FirstOrDefault(a => a.id_catalogo_general.Equals(Convert.ToInt32(frmCatalogo.ID_SELECICONADO)));
                     btn.Tag = row;
-                    btn.ForeColor = row != null ? btn.ForeColor = Color.Black : Color.Silver;
+                    btn.ForeColor = row != null ? Color.Black : Color.Silver;
                     btn.Text = row == null ? lbl.Text : row.nombre;
                     lbl.Visible = row != null;
                 }
@@ -591,7 +591,7 @@ namespace Vista.General
                     DivisionGeograficaControlador dgc = new DivisionGeograficaControlador();
                     gen_division_geografica row = dgc.obtenerPorId(Convert.ToInt64(frmDivisionGeografica.ID_SELECICONADO));
                     btn.Tag = row;
-                    btn.ForeColor = row != null ? btn.ForeColor = Color.Black : Color.Silver;
+                    btn.ForeColor = row != null ? Color.Black : Color.Silver;
                     btn.Text = row == null ? lbl.Text : row.nombre;
                     lbl.Visible = row != null;
                 }
