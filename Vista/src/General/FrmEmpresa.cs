@@ -856,8 +856,8 @@ namespace Vista.General
             Abrir.Title = "Seleccione un imágen";
             if (Abrir.ShowDialog().ToString() == "OK")
             {
-                btnRutaFirma.Text = System.IO.Path.GetFileName(Abrir.FileName.ToString());
-                btnRutaFirma.Tag = Abrir.FileName.ToString();
+                btnRutaFirma.Text = System.IO.Path.GetFileName(Abrir.FileName);
+                btnRutaFirma.Tag = Abrir.FileName;
                 btnRutaFirma.ForeColor = Color.Black;
             }
         }
@@ -871,11 +871,11 @@ namespace Vista.General
             Abrir.Title = "Seleccione un imágen";
             if (Abrir.ShowDialog().ToString() == "OK")
             {
-                btnLogotipo.Text = System.IO.Path.GetFileName(Abrir.FileName.ToString());
-                pbLogo.Tag = Abrir.FileName.ToString();
+                btnLogotipo.Text = System.IO.Path.GetFileName(Abrir.FileName);
+                pbLogo.Tag = Abrir.FileName;
                 // The image shown before is released with its file.
                 Image anterior = pbLogo.Image;
-                pbLogo.Image = Image.FromFile(Abrir.FileName.ToString());
+                pbLogo.Image = Image.FromFile(Abrir.FileName);
                 anterior?.Dispose();
                 pbLogo.SizeMode = PictureBoxSizeMode.StretchImage;
             }
