@@ -49,7 +49,7 @@ namespace Vista.General
         public void generarPorNombreReporte(bool presentarEnPantalla, string rutaArchivoPDF)
         {
             ReportDocument rptPrincipal = new ReportDocument();
-            rptPrincipal.Load(Application.StartupPath.ToString() + "\\resources\\reports\\" + this.carpetaRpt + "\\" + this.nombreArchivoRpt);
+            rptPrincipal.Load(Application.StartupPath + "\\resources\\reports\\" + this.carpetaRpt + "\\" + this.nombreArchivoRpt);
 
             UtilitarioControlador utilitarioControlador = new UtilitarioControlador();
             ReportesControlador reportesControlador = new ReportesControlador();
@@ -126,7 +126,7 @@ namespace Vista.General
             DateTime vFechaFinal = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1).AddDays(-1).AddHours(23).AddMinutes(59);
 
             ReportDocument rptPrincipal = new ReportDocument();
-            rptPrincipal.Load(Application.StartupPath.ToString() + "\\resources\\reports\\Negocio\\CrResumenVenta.rpt");
+            rptPrincipal.Load(Application.StartupPath + "\\resources\\reports\\Negocio\\CrResumenVenta.rpt");
 
             UtilitarioControlador utilitarioControlador = new UtilitarioControlador();
             ReportesControlador reportesControlador = new ReportesControlador();
