@@ -473,23 +473,23 @@ namespace Vista
 
         private void RibbonButton_Click(object sender, EventArgs e)
         {
-            RibbonButton b = (RibbonButton)sender;
+            RibbonButton boton = (RibbonButton)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag,false);
+            ejecutarAccionMenu((Dto.General.MenuDto)boton.Tag,false);
         }
 
         private void ribbonDescriptionMenuItem_Click(object sender, EventArgs e)
         {
-            RibbonDescriptionMenuItem b = (RibbonDescriptionMenuItem)sender;
+            RibbonDescriptionMenuItem item = (RibbonDescriptionMenuItem)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag, false);
+            ejecutarAccionMenu((Dto.General.MenuDto)item.Tag, false);
         }
 
         private void ribbonOrbMenuItem_Click(object sender, EventArgs e)
         {
-            RibbonOrbMenuItem b = (RibbonOrbMenuItem)sender;
+            RibbonOrbMenuItem item = (RibbonOrbMenuItem)sender;
 
-            ejecutarAccionMenu((Dto.General.MenuDto)b.Tag, false);
+            ejecutarAccionMenu((Dto.General.MenuDto)item.Tag, false);
         }
 
         /// <summary>
@@ -523,15 +523,14 @@ namespace Vista
                     // An unknown type name is ignored without any message.
                     if (obType != null)
                     {
-                        object b = Activator.CreateInstance(obType);
-                        Form f = (Form)b;
+                        Form formulario = (Form)Activator.CreateInstance(obType);
 
                         if (parametro.Length > 1)
                         {
-                            f.Tag = parametro[1];
+                            formulario.Tag = parametro[1];
                         }
 
-                        f.Show();
+                        formulario.Show();
                     }
                 }
             }
@@ -622,7 +621,7 @@ namespace Vista
             glblEmpresa.Visible = true;
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void lnkLblPagina_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The link text itself is handed to the shell, which opens it with the default
             // handler.
@@ -644,15 +643,15 @@ namespace Vista
                      TerceroControlador terceroControlador = new TerceroControlador();
                      List<String> listaArchivoAdjunto = new List<string>();
 
-                     foreach (var aux in terceroControlador.listarPorFechaNacimientoActualPorIdEmpresa(Dto.General.ConstantesGlobales.ID_EMPRESA))
+                     foreach (var tercero in terceroControlador.listarPorFechaNacimientoActualPorIdEmpresa(Dto.General.ConstantesGlobales.ID_EMPRESA))
                      {
                          // Each contact gets a separate mail, sent to the alternate address when
                          // the main one is empty.
-                         List<String> listaEmail = new List<String> { string.IsNullOrEmpty(aux.email) ? aux.email_alterno : aux.email };
+                         List<String> listaEmail = new List<String> { string.IsNullOrEmpty(tercero.email) ? tercero.email_alterno : tercero.email };
                          // Phone lines are appended to the signature only when present. The
                          // attachment list is always empty.
                          controlador.enviarCorreoElectronico(listaEmail, "Feliz Cumpleaños", "Estimad@ "
-                                                 + aux.razon_social + "<br/><br/>"
+                                                 + tercero.razon_social + "<br/><br/>"
                                                  + "Felicidades por tu cumpleaños, que tus deseos se cumplan y que la vida te regale muchos momentos de felicidad" + "<br/><br/>"
                                                  + "Con mucha estima,"
                                                  + (string.IsNullOrEmpty(entidadEmpresa.razon_social) ? string.Empty : ("<br/>" + entidadEmpresa.razon_social))
