@@ -186,11 +186,11 @@ namespace Vista
                 frmEmpresa.ControlBox = false;
                 if (frmEmpresa.ShowDialog().Equals(DialogResult.OK))
                 {
-                    // ID_SELECICONADO must convert to an int id. The company is read again by that
+                    // ID_SELECCIONADO must convert to an int id. The company is read again by that
                     // id, so one saved inside the dialog is found too. If the dialog is not confirmed,
                     // entidadEmpresa stays the empty instance from the field initialiser, so the
                     // check below opens the editor as well.
-                    entidadEmpresa = empresaControlador.obtenerPorId(Convert.ToInt32(frmEmpresa.ID_SELECICONADO));
+                    entidadEmpresa = empresaControlador.obtenerPorId(Convert.ToInt32(frmEmpresa.ID_SELECCIONADO));
                 }
             }
 

@@ -263,7 +263,7 @@ namespace Tests.Vista
                 Campo<TextBox>(frm, "txtBuscar").Text = empresa.nombre_comercial.ToLower();
                 Assert.Equal(empresa.id_empresa, lista.Rows.Cast<DataGridViewRow>().Single().Cells["ID"].Value);
                 Campo<Button>(frm, "btnEditar").PerformClick();
-                Assert.Equal(empresa.id_empresa.ToString(), frm.ID_SELECICONADO);
+                Assert.Equal(empresa.id_empresa.ToString(), frm.ID_SELECCIONADO);
                 Assert.Equal(DialogResult.OK, frm.DialogResult);
             }
             // Opened by its id, the company shows in the tabs.

@@ -7,7 +7,7 @@ namespace Vista.General
 {
     /// <summary>
     /// Picker over the catalog entries the caller hands in, filtered by code or name. On OK,
-    /// ID_SELECICONADO holds the chosen id_catalogo_general.
+    /// ID_SELECCIONADO holds the chosen id_catalogo_general.
     /// </summary>
     public class FrmCatalogo : FrmSelector
     {

@@ -6,7 +6,7 @@ namespace Vista.General
 {
     /// <summary>
     /// Picker over the geographic divisions under idPadre (null: the countries), filtered by
-    /// code or name. On OK, ID_SELECICONADO holds the chosen id_division_geografica.
+    /// code or name. On OK, ID_SELECCIONADO holds the chosen id_division_geografica.
     /// </summary>
     public class FrmDivisionGeografica : FrmSelector
     {

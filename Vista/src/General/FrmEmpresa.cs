@@ -15,14 +15,14 @@ namespace Vista.General
     {
         /// <summary>
         /// False when the form is the start-up dialog: choosing a company in the list closes it
-        /// with DialogResult.OK and ID_SELECICONADO instead of opening the company for editing.
+        /// with DialogResult.OK and ID_SELECCIONADO instead of opening the company for editing.
         /// </summary>
         public bool editable { get; set; } = true;
         /// <summary>
         /// A company id set before the form is shown opens that company for editing at once.
         /// </summary>
         public int ID { get; set; }
-        public string ID_SELECICONADO { get; set; }
+        public string ID_SELECCIONADO { get; set; }
         /// <summary>
         /// Tab page whose labels txt_Leave searches; -1 means the selected tab.
         /// </summary>
@@ -64,10 +64,10 @@ namespace Vista.General
         {
             if (dgvListaEmpresas.CurrentRow != null)
             {
-                ID_SELECICONADO = dgvListaEmpresas.CurrentRow.Cells["ID"].Value.ToString();
+                ID_SELECCIONADO = dgvListaEmpresas.CurrentRow.Cells["ID"].Value.ToString();
                 if (editable)
                 {
-                    editar(Convert.ToInt32(ID_SELECICONADO));
+                    editar(Convert.ToInt32(ID_SELECCIONADO));
                 }
                 else
                 {
@@ -519,9 +519,9 @@ namespace Vista.General
             Label lbl = tcEdicion.TabPages[tcEdicion.SelectedIndex].Controls.OfType<Label>().FirstOrDefault(x => x.Name.Equals(btn.Name.Replace("btn", "lbl")));
             if (frmCatalogo.ShowDialog().Equals(DialogResult.OK))
             {
-                if (frmCatalogo.ID_SELECICONADO != null)
+                if (frmCatalogo.ID_SELECCIONADO != null)
                 {
-                    gen_catalogo_general row = listaCatalogoGeneral.FirstOrDefault(a => a.id_catalogo_general.Equals(Convert.ToInt32(frmCatalogo.ID_SELECICONADO)));
+                    gen_catalogo_general row = listaCatalogoGeneral.FirstOrDefault(a => a.id_catalogo_general.Equals(Convert.ToInt32(frmCatalogo.ID_SELECCIONADO)));
                     btn.Tag = row;
                     btn.ForeColor = row != null ? Color.Black : Color.Silver;
                     btn.Text = row == null ? lbl.Text : row.nombre;
@@ -586,10 +586,10 @@ namespace Vista.General
 
             if (frmDivisionGeografica.ShowDialog().Equals(DialogResult.OK))
             {
-                if (frmDivisionGeografica.ID_SELECICONADO != null)
+                if (frmDivisionGeografica.ID_SELECCIONADO != null)
                 {
                     DivisionGeograficaControlador dgc = new DivisionGeograficaControlador();
-                    gen_division_geografica row = dgc.obtenerPorId(Convert.ToInt64(frmDivisionGeografica.ID_SELECICONADO));
+                    gen_division_geografica row = dgc.obtenerPorId(Convert.ToInt64(frmDivisionGeografica.ID_SELECCIONADO));
                     btn.Tag = row;
                     btn.ForeColor = row != null ? Color.Black : Color.Silver;
                     btn.Text = row == null ? lbl.Text : row.nombre;

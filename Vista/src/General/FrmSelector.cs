@@ -5,12 +5,12 @@ namespace Vista.General
 {
     /// <summary>
     /// Layout and choice shared by the pickers FrmCatalogo and FrmDivisionGeografica: a filter, the
-    /// list that listar fills and Seleccionar. On OK, ID_SELECICONADO holds the chosen row's ID.
+    /// list that listar fills and Seleccionar. On OK, ID_SELECCIONADO holds the chosen row's ID.
     /// </summary>
     public partial class FrmSelector : Form
     {
         public string ORIGEN { get; set; }
-        public string ID_SELECICONADO { get; set; }
+        public string ID_SELECCIONADO { get; set; }
 
         public FrmSelector()
         {
@@ -25,7 +25,7 @@ namespace Vista.General
         {
             if (dgvLista.CurrentRow != null)
             {
-                ID_SELECICONADO = dgvLista.CurrentRow.Cells["ID"].Value.ToString();
+                ID_SELECCIONADO = dgvLista.CurrentRow.Cells["ID"].Value.ToString();
                 DialogResult = DialogResult.OK;
             }
         }
