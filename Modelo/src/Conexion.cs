@@ -47,9 +47,9 @@ namespace Modelo
             // Strips the executable's file name from its full path, leaving the folder with a
             // trailing separator. For example, C:\App\prog.exe becomes C:\App\.
             RUTA_APLICACION = System.IO.Path.Combine(Environment.CurrentDirectory, Environment.GetCommandLineArgs()[0]).Replace(AppDomain.CurrentDomain.FriendlyName, "");
-            global::System.Configuration.Configuration rutaApp = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
+            global::System.Configuration.Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
             // Throws if the config file has no "INIT" connection string.
-            CADENA_CONEXION = rutaApp.ConnectionStrings.ConnectionStrings["INIT"].ConnectionString.ToString();
+            CADENA_CONEXION = configuracion.ConnectionStrings.ConnectionStrings["INIT"].ConnectionString.ToString();
         }
 
         /// <summary>
@@ -179,12 +179,12 @@ namespace Modelo
                     // against master.
                     cadenaConexion.InitialCatalog = NOMBRE_BASE_DATOS;
                     CADENA_CONEXION = cadenaConexion.ConnectionString;
-                    global::System.Configuration.Configuration rutaApp = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
-                    ConnectionStringsSection objseccionconexion = rutaApp.ConnectionStrings;
+                    global::System.Configuration.Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
+                    ConnectionStringsSection objseccionconexion = configuracion.ConnectionStrings;
                     objseccionconexion.ConnectionStrings["INIT"].ConnectionString = cadenaConexion.ConnectionString;
                     // Writes the connection string back to the exe's config file, which needs
                     // write access to the application folder.
-                    rutaApp.Save();
+                    configuracion.Save();
                     return true;
                 }
                 catch (Exception ex)
