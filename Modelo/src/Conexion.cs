@@ -47,7 +47,7 @@ namespace Modelo
             // Strips the executable's file name from its full path, leaving the folder with a
             // trailing separator. For example, C:\App\prog.exe becomes C:\App\.
             RUTA_APLICACION = System.IO.Path.Combine(Environment.CurrentDirectory, Environment.GetCommandLineArgs()[0]).Replace(AppDomain.CurrentDomain.FriendlyName, "");
-            global::System.Configuration.Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
+            Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
             // Throws if the config file has no "INIT" connection string.
             CADENA_CONEXION = configuracion.ConnectionStrings.ConnectionStrings["INIT"].ConnectionString.ToString();
         }
@@ -179,7 +179,7 @@ namespace Modelo
                     // against master.
                     cadenaConexion.InitialCatalog = NOMBRE_BASE_DATOS;
                     CADENA_CONEXION = cadenaConexion.ConnectionString;
-                    global::System.Configuration.Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
+                    Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
                     ConnectionStringsSection objseccionconexion = configuracion.ConnectionStrings;
                     objseccionconexion.ConnectionStrings["INIT"].ConnectionString = cadenaConexion.ConnectionString;
                     // Writes the connection string back to the exe's config file, which needs
