@@ -180,8 +180,8 @@ namespace Modelo
                     cadenaConexion.InitialCatalog = NOMBRE_BASE_DATOS;
                     CADENA_CONEXION = cadenaConexion.ConnectionString;
                     Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
-                    ConnectionStringsSection objseccionconexion = configuracion.ConnectionStrings;
-                    objseccionconexion.ConnectionStrings["INIT"].ConnectionString = cadenaConexion.ConnectionString;
+                    ConnectionStringsSection seccionConexiones = configuracion.ConnectionStrings;
+                    seccionConexiones.ConnectionStrings["INIT"].ConnectionString = cadenaConexion.ConnectionString;
                     // Writes the connection string back to the exe's config file, which needs
                     // write access to the application folder.
                     configuracion.Save();
