@@ -244,8 +244,7 @@ namespace Modelo
                 accesoDatos.ejecutarQryPorConexion("USE master; DROP DATABASE [" + NOMBRE_BASE_DATOS.Replace("]", "]]") + "];", cadenaConexion);
                 throw;
             }
-            bool existeBase = true;
-            return existeBase;
+            return true;
         }
 
         /// <summary>
