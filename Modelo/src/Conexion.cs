@@ -49,7 +49,7 @@ namespace Modelo
             RUTA_APLICACION = System.IO.Path.Combine(Environment.CurrentDirectory, Environment.GetCommandLineArgs()[0]).Replace(AppDomain.CurrentDomain.FriendlyName, "");
             Configuration configuracion = ConfigurationManager.OpenExeConfiguration(RUTA_APLICACION + AppDomain.CurrentDomain.FriendlyName);
             // Throws if the config file has no "INIT" connection string.
-            CADENA_CONEXION = configuracion.ConnectionStrings.ConnectionStrings["INIT"].ConnectionString.ToString();
+            CADENA_CONEXION = configuracion.ConnectionStrings.ConnectionStrings["INIT"].ConnectionString;
         }
 
         /// <summary>
