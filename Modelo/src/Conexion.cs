@@ -305,9 +305,9 @@ namespace Modelo
                 // Reading the output to the end before waiting keeps a full pipe from blocking the
                 // child process.
                 resultadoSalida = proceso.StandardOutput.ReadToEnd();
-                bool comprobadorTimeOut = proceso.WaitForExit(timeOutMillisegundos);
+                bool terminoATiempo = proceso.WaitForExit(timeOutMillisegundos);
 
-                if (comprobadorTimeOut)
+                if (terminoATiempo)
                 {
                     codigoSalida = proceso.ExitCode;
                 }
