@@ -19,9 +19,9 @@ namespace Modelo
         {
             // The connection string comes from a new INIT instance on every call. No connection is
             // shared between calls.
-            INIT variables = new INIT();
+            INIT contexto = new INIT();
             SqlConnection sqlCon = new SqlConnection();
-            sqlCon.ConnectionString = variables.Database.Connection.ConnectionString;
+            sqlCon.ConnectionString = contexto.Database.Connection.ConnectionString;
 
             try
             {
@@ -61,9 +61,9 @@ namespace Modelo
         /// </summary>
         public DataSet ejecutarQry(string strQuery)
         {
-            INIT variables = new INIT();
+            INIT contexto = new INIT();
             SqlConnection sqlCon = new SqlConnection();
-            sqlCon.ConnectionString = variables.Database.Connection.ConnectionString;
+            sqlCon.ConnectionString = contexto.Database.Connection.ConnectionString;
 
             try
             {
