@@ -90,10 +90,10 @@ namespace Modelo
         /// Same as ejecutarQry, but against an explicit connection string. This lets Conexion probe
         /// instances and master before INIT is configured.
         /// </summary>
-        public DataSet ejecutarQryPorConexion(string strQuery, string conexion)
+        public DataSet ejecutarQryPorConexion(string strQuery, string cadenaConexion)
         {
             SqlConnection sqlCon = new SqlConnection();
-            sqlCon.ConnectionString = conexion;
+            sqlCon.ConnectionString = cadenaConexion;
 
             try
             {
