@@ -14,14 +14,13 @@ namespace Modelo
         /// </summary>
         public static void escribirLog(string logMensaje)
         {
-            StreamWriter w;
             try
             {
                 // The using block closes the writer after each entry, so every call reopens the
                 // file.
-                using (w = File.AppendText(Conexion.RUTA_APLICACION + @"\resources" + @"\log.txt"))
+                using (StreamWriter escritor = File.AppendText(Conexion.RUTA_APLICACION + @"\resources" + @"\log.txt"))
                 {
-                    Log(logMensaje, w);
+                    Log(logMensaje, escritor);
                 }
             }catch(Exception )
             {
