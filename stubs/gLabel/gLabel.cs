@@ -1,7 +1,7 @@
-// Stand-in for the gLabel label control that Vista's FormBase (namespace gLabel) and FrmEmpresa
-// (namespace gLabel.Etiqueta) use: only the members they call. It draws its text as a path with an
-// offset shadow, a glow around the letters and a gradient fill from ForeColorBlend; with the mouse
-// over it the text takes MouseOverColor and, with Pulse, the glow pulses.
+// Stand-in for the gLabel label control that Vista's FormBase uses (namespace gLabel): only the
+// members it calls. It draws its text as a path with an offset shadow, a glow around the letters
+// and a gradient fill from ForeColorBlend; with the mouse over it the text takes MouseOverColor
+// and, with Pulse, the glow pulses.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -63,7 +63,7 @@ namespace gLabel
         {
             if (string.IsNullOrEmpty(Text)) return;
             float brillo = pulso.Enabled ? (float)(0.5 + 0.5 * System.Math.Cos(paso * 0.3)) : 1f;
-            Etiqueta.Dibujo.Texto(e.Graphics, Text, Font, ClientRectangle, TextAlign, ShadowColor, ShadowOffset,
+            Dibujo.Texto(e.Graphics, Text, Font, ClientRectangle, TextAlign, ShadowColor, ShadowOffset,
                 GlowColor, (int)(Glow * brillo), FeatherState ? Feather : 255, encima ? null : ForeColorBlend, encima ? MouseOverColor : ForeColor);
         }
 
@@ -73,11 +73,8 @@ namespace gLabel
             base.Dispose(disposing);
         }
     }
-}
 
-namespace gLabel.Etiqueta
-{
-    public static class Dibujo
+    internal static class Dibujo
     {
         /// <summary>Draws text as a path: shadow, glow (opacity 0..255 spread over its width), then the gradient fill (or plain colour).</summary>
         public static void Texto(Graphics g, string texto, Font fuente, Rectangle r, ContentAlignment alineacion, Color sombra, Point desplazamiento,

@@ -1,6 +1,5 @@
 using Controlador.General;
 using Dto.General;
-using gLabel.Etiqueta;
 using Modelo;
 using System;
 using System.Collections.Generic;
